@@ -1,0 +1,7 @@
+namespace AncestryExporter.API.DTO
+{
+    public class AncestrySummaryRequest 
+    {
+        public string keyword { get; set; }
+    }
+}

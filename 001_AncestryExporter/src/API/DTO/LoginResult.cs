@@ -1,0 +1,7 @@
+namespace AncestryExporter.API.DTO
+{
+    public class LoginResult:ApiResult
+    {
+        public MemberInfo Data { get; set; }
+    }
+}

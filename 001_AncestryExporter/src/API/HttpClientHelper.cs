@@ -1,0 +1,14 @@
+using AncestryExporter.Util;
+using Newtonsoft.Json;
+using RestSharp;
+
+namespace AncestryExporter.API
+{
+    class HttpClientHelper
+    {
+        public HttpClientHelper()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace AncestryExporter.API
+{
+    internal interface ILoginService
+    {
+        Task<DTO.LoginResult> Login(string phoneNumber, string password);
+    }
+}

@@ -1,0 +1,9 @@
+namespace AncestryExporter.Configration
+{
+    public enum BiographyOrder
+    {
+        Peroid,
+        PeroidOne,
+        Branch
+    }
+}

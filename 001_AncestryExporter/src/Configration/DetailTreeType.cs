@@ -1,0 +1,9 @@
+namespace AncestryExporter.Configration
+{
+    public enum DetailTreeType
+    {
+        Oushi,
+        Sushi,
+        LieBiao
+    }
+}

@@ -1,0 +1,33 @@
+namespace AncestryExporter.Configration
+{
+    public enum FTBookType
+    {
+        PagodaChartAndOushiDetailRight,
+        PagodaChartAndOushiDetailLeft,
+        PagodaChartAndSushiDetailRight,
+        PagodaChartAndSushiDetailLeft,
+        PagodaChartAndSushiDetailClassic2Right,
+        PagodaChartAndSushiPhotoDetailRight,
+        PagodaChartAndSushiDetailRankAtPeopleRowRight,
+        PagodaChartAndSushiDetailRankAtPeopleRowLeft,
+        PagodaChartAndSushiDetailWithBranchNameAtRankRight,
+        OushiDetailRight,
+        OushiDetailLeft,
+        TenPagodaRight,
+        TenPagodaLeft,
+        FivePagodaRight,
+        FivePagodaLeft,
+        HangingLineChartMergeLiebiaoDetailLeft,
+        HangingLineChartMergeLBDetail2Left,
+        HangingLineChartMergeLBTubiaoDetailLeft,
+        HangingLineChartMerge_VelteToLeft,
+        FullTreeRight,
+        FullTreeCenter,
+        FullTreeOrientation,
+        LineChartFullTreeLeft,
+        LineChartFullTreeRight,
+        DieJiShiList,
+        DirectoryPage,
+        TenPagodaChartAndSushiDetailRight,
+    }
+}

@@ -1,0 +1,8 @@
+namespace AncestryExporter.Configration
+{
+    enum FamilyChartType
+    {
+        Pagoda,
+        HangingLine
+    }
+}

@@ -1,0 +1,8 @@
+namespace AncestryExporter.Configration
+{
+    public enum FamilyTreePageSize
+    {
+        A4,
+        A3,
+    }
+}

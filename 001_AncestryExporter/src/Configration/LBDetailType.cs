@@ -1,0 +1,9 @@
+namespace AncestryExporter.Configration
+{
+    public enum LBDetailType
+    {
+        LBBiaojishi,
+        LBTubiaoshi,
+        LBBiaojishi2
+    }
+}

@@ -1,0 +1,9 @@
+namespace AncestryExporter.Configration
+{
+    public enum PDFOption
+    {
+        Tree,
+        Detail,
+        Both
+    }
+}

@@ -1,0 +1,8 @@
+namespace AncestryExporter.Configration
+{
+    public enum Period
+    {
+        Five,
+        Ten
+    }
+}

@@ -1,0 +1,8 @@
+namespace AncestryExporter.Model
+{
+    public enum Gender
+    {
+        Mail,
+        Femail
+    }
+}
