@@ -352,8 +352,8 @@ namespace AncestryExporter.Bll
 
             var pageBitmap = new Bitmap((int)pageSize.Width, (int)pageSize.Height);
             Graphics g = Graphics.FromImage(pageBitmap);
-            var image0 = XImage.FromGdiPlusImage(pageBitmap);
-            var gfx = XGraphics.FromGraphics(g, pageSize);
+            var image0 = GdiBridge.FromGdiPlusImage(pageBitmap);
+            var gfx = GdiRaster.FromGraphics(g, pageSize);
 
             foreach (var item in _tree.TreeItems) {
 
@@ -393,7 +393,7 @@ namespace AncestryExporter.Bll
             XRect rect;
             XPen borderPen = XPens.Black;
             XPen backgroudPen = new XPen(XColors.Black, 1.5);
-            XBrush xBrush = new SolidBrush(Color.White);
+            XBrush xBrush = new XSolidBrush(Color.White.ToXColor());
             XBrush reverseBrush = XBrushes.Blue;
             YRuler yRuler = new YRuler();
             yRuler.generateYRuler(PageDefine0.ContentTitleArea.Bottom, this.PageDefine0.ContentArea.Height / Style.RankCout);

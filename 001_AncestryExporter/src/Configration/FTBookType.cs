@@ -21,6 +21,7 @@ namespace AncestryExporter.Configration
         HangingLineChartMergeLBDetail2Left,
         HangingLineChartMergeLBTubiaoDetailLeft,
         HangingLineChartMerge_VelteToLeft,
+        HangingLineChartMerge_JiangxiXiaoShiLeft = HangingLineChartMerge_VelteToLeft,
         FullTreeRight,
         FullTreeCenter,
         FullTreeOrientation,
@@ -29,5 +30,14 @@ namespace AncestryExporter.Configration
         DieJiShiList,
         DirectoryPage,
         TenPagodaChartAndSushiDetailRight,
+
+        // The client's shorter names of the same book types.
+        SushiPhotoDetailRight = PagodaChartAndSushiPhotoDetailRight,
+        SushiDetailRankAtPeopleRowRight = PagodaChartAndSushiDetailRankAtPeopleRowRight,
+        SushiDetailWithBranchNameAtRankRight = PagodaChartAndSushiDetailWithBranchNameAtRankRight,
+        LineChartMergeLiebiaoDetailLeft = HangingLineChartMergeLiebiaoDetailLeft,
+        LineChartMergeLBDetail2Left = HangingLineChartMergeLBDetail2Left,
+        LineChartMergeLBTubiaoDetailLeft = HangingLineChartMergeLBTubiaoDetailLeft,
+        Book_DirectoryData = DirectoryPage,
     }
 }

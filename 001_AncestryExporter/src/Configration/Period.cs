@@ -3,6 +3,7 @@ namespace AncestryExporter.Configration
     public enum Period
     {
         Five,
-        Ten
+        Ten,
+        FivePeriod = Five
     }
 }

@@ -9,6 +9,10 @@ namespace AncestryExporter.Configration
         /// <summary>
         /// 支派为主
         /// </summary>
-        Branch
+        Branch,
+        /// <summary>
+        /// 一支清: the branch order
+        /// </summary>
+        Peroidone = Branch
     }
 }

@@ -3,6 +3,8 @@ namespace AncestryExporter.Model
     public enum Gender
     {
         Mail,
-        Femail
+        Femail,
+        Male = Mail,
+        Female = Femail
     }
 }

@@ -790,7 +790,7 @@ namespace AncestryExporter.Model
             XTextFormatter tf = new XTextFormatter(gfx);
             XFont pageFont = config.ViewSetting.PagodaViewSetting.AtPageFont;
             
-            XPen linePen = new XPen(config.ViewSetting.PagodaViewSetting.PeopleTextColor, 1.0);
+            XPen linePen = new XPen(config.ViewSetting.PagodaViewSetting.PeopleTextColor.ToXColor(), 1.0);
             XPen linePen2 = new XPen(XColors.Black, 0.5);
             linePen.LineCap = XLineCap.Round;
             if (this.Parent == null)

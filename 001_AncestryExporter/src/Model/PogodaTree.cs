@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using AncestryExporter.API.DTO;
 using AncestryExporter.Configration;
-using AncestryExporter.Factory.ConfigFactory;
 using AncestryExporter.Model.Tree;
 using AncestryExporter.Util;
 using Newtonsoft.Json;

@@ -16,6 +16,13 @@ namespace AncestryExporter.Model
     /// </summary>
     public static class Style
     {
+        static Style()
+        {
+            if (PdfSharp.Fonts.GlobalFontSettings.FontResolver == null)
+            {
+                PdfSharp.Fonts.GlobalFontSettings.FontResolver = new ResourceFontResolver();
+            }
+        }
 
         public static bool DrawRankInFrame = false;
 
@@ -65,7 +72,7 @@ namespace AncestryExporter.Model
                 return fonts[key];
             }
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-            XFont f = new XFont(FontFamily, size, style, options);
+            XFont f = new XFont(FontFamily.Name, size, style, options);
             fonts.Add(key, f);
             return f;
         }
@@ -75,7 +82,7 @@ namespace AncestryExporter.Model
            
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
             var fontFamily = GetFontFamily(fontName);
-            XFont f = new XFont(fontFamily, size, style, options);
+            XFont f = new XFont(fontFamily.Name, size, style, options);
             return f;
         }
         /// <summary>

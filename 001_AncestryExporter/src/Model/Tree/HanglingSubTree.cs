@@ -32,7 +32,7 @@ namespace AncestryExporter.Model.Tree
             var totalHeight = 0;
             foreach (var people in Peoples)
             {
-                if (lBDetailType == Configration.LBDetailType.LBPeopleJSTubiaoshi
+                if (lBDetailType == Configration.LBDetailType.LBBiaojishi
                     || lBDetailType == Configration.LBDetailType.LBBiaojishi2
                     )
                 {
@@ -104,6 +104,15 @@ namespace AncestryExporter.Model.Tree
         }
     }
 
+
+    /// <summary>
+    /// The kinds of XiaoShi pages, as XiaoShiTablePage.PageType holds them.
+    /// </summary>
+    public static class PageType
+    {
+        public const int GenealogyGraphic = 0;
+        public const int GenealogyResume = 1;
+    }
 
     public class XiaoShiTablePage
     {

@@ -1,5 +1,4 @@
 using AncestryExporter.API.DTO;
-using AncestryExporter.API.Factory;
 using AncestryExporter.Bll;
 using AncestryExporter.Configration;
 using Newtonsoft.Json;

@@ -9,7 +9,6 @@ using AncestryExporter.Configration;
 using AncestryExporter.Bll;
 using AncestryExporter.Model;
 using AncestryExporter.Model.Tree;
-using AncestryExporter.Renderer;
 
 
 namespace AncestryExporter.UI.Preview
@@ -74,19 +73,21 @@ namespace AncestryExporter.UI.Preview
                 XSize pageSize = PageSizeConverter.ToSize(PageSize.A4);
                 var bitmapLeft = new System.Drawing.Bitmap((int)pageSize.Width, (int)pageSize.Height);
                 System.Drawing.Graphics newGraphicLeft = System.Drawing.Graphics.FromImage(bitmapLeft);
-                var ximgleft = XImage.FromGdiPlusImage(bitmapLeft);
-                var newGfxLeft = XGraphics.FromGraphics(newGraphicLeft, pageSize);
+                var newGfxLeft = GdiRaster.FromGraphics(newGraphicLeft, pageSize);
 
                 RenderForA3Each(newGfxLeft);
+                newGfxLeft.FlushToGraphics();
+                var ximgleft = GdiBridge.FromGdiPlusImage(bitmapLeft);
 
                 CurrentPageIndex++;
 
 
                 var bitmapRight = new System.Drawing.Bitmap((int)pageSize.Width, (int)pageSize.Height);
                 System.Drawing.Graphics newGraphicRight = System.Drawing.Graphics.FromImage(bitmapRight);
-                var newGfxRight = XGraphics.FromGraphics(newGraphicRight, pageSize);
+                var newGfxRight = GdiRaster.FromGraphics(newGraphicRight, pageSize);
 
                 RenderForA3Each(newGfxRight);
+                newGfxRight.FlushToGraphics();
 
                 // With right-to-left reading, the current page goes on the right half and the
                 // following page on the left; otherwise the current page is on the left.

@@ -83,11 +83,12 @@ namespace AncestryExporter.UI.Preview
 
             Bitmap image = new Bitmap((int)imageSize.Width, (int)imageSize.Height);
             Graphics imageGpRefrence = Graphics.FromImage(image);
-            XImage img = XImage.FromGdiPlusImage(image);
+            XImage img = GdiBridge.FromGdiPlusImage(image);
           
-            XGraphics imagegfx = XGraphics.FromGraphics(imageGpRefrence, imageSize);
+            XGraphics imagegfx = GdiRaster.FromGraphics(imageGpRefrence, imageSize);
 
             RenderForSinglePage(imagegfx);
+            imagegfx.FlushToGraphics();
 
             // Maximum strip width in pixels. A 120000-wide image gives strips at 0, 50000 and
             // 100000, and the last strip is 20000 wide.
@@ -652,7 +653,7 @@ namespace AncestryExporter.UI.Preview
 
             int peroidH = FTTree.Config.ViewSetting.DetailViewSetting.LBPeroidTextFont.Height;
             XFont peroidFont = FTTree.Config.ViewSetting.DetailViewSetting.LBPeroidTextFont;
-            XBrush peroidBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBPeroidTextColor);
+            XBrush peroidBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBPeroidTextColor.ToXColor());
 
 
             string text = TextUtil.NumberToChinese(detailTree.Rank,
@@ -717,10 +718,10 @@ namespace AncestryExporter.UI.Preview
 
 
             XFont peopleFont = FTTree.Config.ViewSetting.DetailViewSetting.LBPeopleTextFont;
-            XBrush peopleBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBPeopleTextColor);
+            XBrush peopleBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBPeopleTextColor.ToXColor());
 
             XFont detailFont = FTTree.Config.ViewSetting.DetailViewSetting.LBDetailTextFont;
-            XBrush detailBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBDetailTextColor);
+            XBrush detailBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBDetailTextColor.ToXColor());
 
             foreach (var person in detailTree.Peoples)
             {
@@ -785,7 +786,7 @@ namespace AncestryExporter.UI.Preview
 
             int peroidH = FTTree.Config.ViewSetting.DetailViewSetting.LBPeroidTextFont.Height;
             XFont peroidFont = FTTree.Config.ViewSetting.DetailViewSetting.LBPeroidTextFont;
-            XBrush peroidBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBPeroidTextColor);
+            XBrush peroidBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBPeroidTextColor.ToXColor());
 
 
             string text = TextUtil.NumberToChinese(detailTree.Rank,
@@ -862,10 +863,10 @@ namespace AncestryExporter.UI.Preview
 
 
             XFont peopleFont = FTTree.Config.ViewSetting.DetailViewSetting.LBPeopleTextFont;
-            XBrush peopleBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBPeopleTextColor);
+            XBrush peopleBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBPeopleTextColor.ToXColor());
 
             XFont detailFont = FTTree.Config.ViewSetting.DetailViewSetting.LBDetailTextFont;
-            XBrush detailBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBDetailTextColor);
+            XBrush detailBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBDetailTextColor.ToXColor());
 
 
 
@@ -1044,7 +1045,7 @@ namespace AncestryExporter.UI.Preview
 
             int peroidH = FTTree.Config.ViewSetting.DetailViewSetting.LBPeroidTextFont.Height;
             XFont peroidFont = FTTree.Config.ViewSetting.DetailViewSetting.LBPeroidTextFont;
-            XBrush peroidBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBPeroidTextColor);
+            XBrush peroidBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBPeroidTextColor.ToXColor());
 
 
             string text = TextUtil.NumberToChinese(detailTree.Rank,
@@ -1087,10 +1088,10 @@ namespace AncestryExporter.UI.Preview
 
 
             XFont peopleFont = FTTree.Config.ViewSetting.DetailViewSetting.LBPeopleTextFont;
-            XBrush peopleBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBPeopleTextColor);
+            XBrush peopleBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBPeopleTextColor.ToXColor());
 
             XFont detailFont = FTTree.Config.ViewSetting.DetailViewSetting.LBDetailTextFont;
-            XBrush detailBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBDetailTextColor);
+            XBrush detailBrush = new XSolidBrush(FTTree.Config.ViewSetting.DetailViewSetting.LBDetailTextColor.ToXColor());
 
             XFont rankFont = FTTree.Config.ViewSetting.DetailViewSetting.LBPeopleTextFont;
             foreach (var person in detailTree.Peoples)
@@ -1250,7 +1251,7 @@ namespace AncestryExporter.UI.Preview
 
             XTextFormatter tfTitle = new XTextFormatter(gfx);
 
-            XBrush registeredColor = new XSolidBrush(PrintingTree.Config.ViewSetting.HanglingLineViewSetting.TitleColor);
+            XBrush registeredColor = new XSolidBrush(PrintingTree.Config.ViewSetting.HanglingLineViewSetting.TitleColor.ToXColor());
             
             tfTitle.DrawString(title.Title, titleFont, registeredColor, rectTitle, XStringFormats.TopLeft);
         }

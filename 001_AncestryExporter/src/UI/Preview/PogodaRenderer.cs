@@ -8,12 +8,9 @@ using PdfSharp.Pdf;
 using PdfSharp;
 using AncestryExporter.Model;
 using AncestryExporter.Configration;
-using AncestryExporter.UI.Utility;
 using AncestryExporter.Model.Tree;
 using PdfSharp.Pdf.Advanced;
 using Newtonsoft.Json;
-using PrintingTree;
-using AncestryExporter.Arithmetic;
 using AncestryExporter.Util;
 using System.IO;
 using AncestryExporter.Bll;
@@ -170,13 +167,14 @@ namespace AncestryExporter.UI.Preview
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
 
                 // This XImage is created but never drawn. The bitmap is filled through g.
-                XImage xImage = XImage.FromGdiPlusImage(bitmap);
+                XImage xImage = GdiBridge.FromGdiPlusImage(bitmap);
 
-                XGraphics gfx = XGraphics.FromGraphics(g, size);
+                XGraphics gfx = GdiRaster.FromGraphics(g, size);
 
                 gfx.SmoothingMode = PdfSharp.Drawing.XSmoothingMode.HighQuality;
 
                 RenderForSinglePage(gfx);
+                gfx.FlushToGraphics();
             }
 
 
@@ -241,9 +239,10 @@ namespace AncestryExporter.UI.Preview
 
             using (Graphics g = Graphics.FromImage(bitmap))
             {
-                XGraphics gfx = XGraphics.FromGraphics(g, size);
+                XGraphics gfx = GdiRaster.FromGraphics(g, size);
 
                 RenderHanglingSinglePage(gfx);
+                gfx.FlushToGraphics();
             }
 
             //cut it
@@ -300,11 +299,12 @@ namespace AncestryExporter.UI.Preview
 
                 Graphics g1 = Graphics.FromImage(temp);
 
-                XImage xImageLeft = XImage.FromGdiPlusImage(temp);
+                XImage xImageLeft = GdiBridge.FromGdiPlusImage(temp);
 
-                XGraphics gfxLeft = XGraphics.FromGraphics(g1, single);
+                XGraphics gfxLeft = GdiRaster.FromGraphics(g1, single);
 
                 RenderForA3Each(gfxLeft);
+                gfxLeft.FlushToGraphics();
 
                 // RenderForA3Each reads CurrentPageIndex, so the index is advanced to render the
                 // right-hand page. It is restored further down so the caller's index stays
@@ -315,9 +315,10 @@ namespace AncestryExporter.UI.Preview
 
                 Graphics g2 = Graphics.FromImage(temp1);
 
-                XGraphics gfxRight = XGraphics.FromGraphics(g2, single);
+                XGraphics gfxRight = GdiRaster.FromGraphics(g2, single);
 
                 RenderForA3Each(gfxRight);
+                gfxRight.FlushToGraphics();
 
 
                 //combin the left and right pages
@@ -680,7 +681,7 @@ namespace AncestryExporter.UI.Preview
 
             g.Clear(System.Drawing.Color.White);
 
-            XGraphics _temp = XGraphics.FromGraphics(g, new XSize(imgWidth, imgHeight));
+            XGraphics _temp = GdiRaster.FromGraphics(g, new XSize(imgWidth, imgHeight));
 
             double transX = PrintingTree.StartX - imgWidth;
 
@@ -1254,7 +1255,7 @@ namespace AncestryExporter.UI.Preview
             // The hanging-line header uses a fixed 20-point font instead of the configured rank
             // font. The text is white on a black rounded box.
             XFont rankTextFont = new XFont("黑体", 20);
-            XBrush rankBrush = new SolidBrush(System.Drawing.Color.White);
+            XBrush rankBrush = new XSolidBrush(System.Drawing.Color.White.ToXColor());
 
             string peroidName = PrintingTree.Config.DomainSetting.FTPeriodName;
 
@@ -1695,7 +1696,7 @@ namespace AncestryExporter.UI.Preview
 
 
             XPen orientPen = new XPen(XColors.Black, 1.5);
-            XBrush rankBrush = new SolidBrush(System.Drawing.Color.White);
+            XBrush rankBrush = new XSolidBrush(System.Drawing.Color.White.ToXColor());
             XBrush orientBrush = XBrushes.Blue;
 
             YRuler yRuler = new YRuler();
@@ -1746,7 +1747,7 @@ namespace AncestryExporter.UI.Preview
                     System.Drawing.Color rankTextColorT = PrintingTree.Config.ViewSetting.PagodaViewSetting.RankTextColor;
 
                     XPen rulerPenT = XPens.Black;
-                    XBrush rankBrushT = new SolidBrush(rankTextColorT);
+                    XBrush rankBrushT = new XSolidBrush(rankTextColorT.ToXColor());
 
 
                     if (PrintingTree.Config.ReadingOrientation == ReadingOrientation.Left)

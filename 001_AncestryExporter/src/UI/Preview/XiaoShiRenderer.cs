@@ -74,12 +74,13 @@ namespace AncestryExporter.UI.Preview
 
             System.Drawing.Bitmap bit = new System.Drawing.Bitmap((int)size.Width, (int)size.Height);//创建了一张空白图片
             Graphics g = Graphics.FromImage(bit);
-            XImage image = XImage.FromGdiPlusImage(bit);
+            XImage image = GdiBridge.FromGdiPlusImage(bit);
 
             // Only the frame of page index 0 is drawn into the bitmap, because CurrentPageIndex
             // was reset above.
-            XGraphics gfx = XGraphics.FromGraphics(g, size);
+            XGraphics gfx = GdiRaster.FromGraphics(g, size);
             RenderForSinglePage(gfx);
+            gfx.FlushToGraphics();
 
             // The bitmap is cut into vertical strips at most 50000 pixels wide. A width of 120000
             // gives strips of 50000, 50000 and 20000, saved as _0, _1 and _2.
@@ -220,10 +221,10 @@ namespace AncestryExporter.UI.Preview
             XFont PageCodeFont = this.PrintingTree.Config.FrameSetting.PageCodeFont;
 
             XFont RightPageCodeFont = this.FTTree.Config.ViewSetting.DetailViewSetting.LBDetailTextFont;
-            XBrush RightPageCodeBrush = new XSolidBrush(this.FTTree.Config.ViewSetting.DetailViewSetting.LBDetailTextColor);
+            XBrush RightPageCodeBrush = new XSolidBrush(this.FTTree.Config.ViewSetting.DetailViewSetting.LBDetailTextColor.ToXColor());
 
             XFont RightPeopleTextFont = this.FTTree.Config.ViewSetting.DetailViewSetting.LBPeopleTextFont;
-            XBrush RightPeopleTextBrush = new XSolidBrush(this.FTTree.Config.ViewSetting.DetailViewSetting.LBPeopleTextColor);
+            XBrush RightPeopleTextBrush = new XSolidBrush(this.FTTree.Config.ViewSetting.DetailViewSetting.LBPeopleTextColor.ToXColor());
 
 
 
@@ -615,7 +616,7 @@ namespace AncestryExporter.UI.Preview
             XTextFormatter tf = new XTextFormatter(gfx);
             tf.Alignment = PdfSharp.Drawing.Layout.XParagraphAlignment.Center;
 
-            tf.DrawString(templeString, PageCodeFont, XBrushes.Black, new XRect(templeStringRectf), XStringFormats.TopLeft);
+            tf.DrawString(templeString, PageCodeFont, XBrushes.Black, templeStringRectf.ToXRect(), XStringFormats.TopLeft);
 
 
             templeHeight = (float)(3 * (sizetemp.Height + 1));
@@ -625,13 +626,13 @@ namespace AncestryExporter.UI.Preview
                 (float)(bookNameArea.Width - (sizetemp.Width - 0)), templeHeight);
             // The page number sits between two fixed characters on separate lines, giving three
             // vertical lines to match the three-line box height.
-            tf.DrawString("第\n" + page.Page + "\n页 ", PageCodeFont, XBrushes.Black, new XRect(pageStringRectf), XStringFormats.TopLeft);
+            tf.DrawString("第\n" + page.Page + "\n页 ", PageCodeFont, XBrushes.Black, pageStringRectf.ToXRect(), XStringFormats.TopLeft);
 
             RectangleF xjsxStringRectf = new RectangleF(
                 (float)(bookNameArea.Left + (bookNameArea.Width - sizetemp.Width) / 2),
                 bookNameArea.Top + 3 * height + (18 * height - templeHeight) / 2,
                 (float)(bookNameArea.Width - (sizetemp.Width - 0)), templeHeight);
-            tf.DrawString("公\n位下\n世系", PageCodeFont, XBrushes.Black, new XRect(xjsxStringRectf), XStringFormats.TopLeft);
+            tf.DrawString("公\n位下\n世系", PageCodeFont, XBrushes.Black, xjsxStringRectf.ToXRect(), XStringFormats.TopLeft);
 
             RectangleF xfxStringRectf = new RectangleF(
                 (float)(bookNameArea.Left + (bookNameArea.Width - sizetemp.Width) / 2 - 4),
@@ -639,7 +640,7 @@ namespace AncestryExporter.UI.Preview
                 (float)(bookNameArea.Width - (sizetemp.Width - 0)), templeHeight);
             // This box reuses the three-line height and sits just above the page-number band,
             // offset 4 to the left.
-            tf.DrawString(" 公\n房(派)", PageCodeFont, XBrushes.Black, new XRect(xfxStringRectf), XStringFormats.TopLeft);
+            tf.DrawString(" 公\n房(派)", PageCodeFont, XBrushes.Black, xfxStringRectf.ToXRect(), XStringFormats.TopLeft);
 
             templeHeight = (float)(12 * (sizetemp.Height + 1));
             RectangleF pageSetionStringRectf = new RectangleF(
@@ -647,7 +648,7 @@ namespace AncestryExporter.UI.Preview
                 bookNameArea.Top + 25 * height + (7 * height - templeHeight) / 2,
                 (float)(bookNameArea.Width - (sizetemp.Width - 0)), templeHeight);
             // Blank lines spread the three characters down the 12-line box.
-            tf.DrawString("\n\n\n乡\n\n\n\n村\n\n\n\n组", PageCodeFont, XBrushes.Black, new XRect(pageSetionStringRectf), XStringFormats.TopLeft);
+            tf.DrawString("\n\n\n乡\n\n\n\n村\n\n\n\n组", PageCodeFont, XBrushes.Black, pageSetionStringRectf.ToXRect(), XStringFormats.TopLeft);
         }
 
         private void DrawBackWord(XGraphics gfx)
@@ -670,7 +671,7 @@ namespace AncestryExporter.UI.Preview
             bool isPageOdd = this.isPageOdd(CurrentPageIndex);
 
             XFont PeopleTextFont = this.PrintingTree.Config.ViewSetting.HanglingLineViewSetting.PeopleTextFont;
-            XBrush PeopleTextBrush = new XSolidBrush(this.PrintingTree.Config.ViewSetting.HanglingLineViewSetting.PeopleTextColor);
+            XBrush PeopleTextBrush = new XSolidBrush(this.PrintingTree.Config.ViewSetting.HanglingLineViewSetting.PeopleTextColor.ToXColor());
 
             PageDefine page2 = this.PageDefine1;
             RectangleF ContentArea = page2.ContentArea;

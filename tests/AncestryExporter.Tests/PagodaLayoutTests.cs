@@ -1,0 +1,40 @@
+using AncestryExporter.Configration;
+using AncestryExporter.Model;
+using PdfSharp.Drawing;
+using System.Linq;
+using Xunit;
+
+namespace AncestryExporter.Tests
+{
+    public class PagodaLayoutTests
+    {
+        [Fact]
+        public void PagodaBookIsLaidOutChartFirstThenDetail()
+        {
+            var config = new FTConfig(FTBookType.PagodaChartAndOushiDetailRight);
+            var tree = (PogodaTree)FTFactory.BuildTree(config);
+            tree.GenerateData(TestGenealogy.Detail(), TestGenealogy.Summary);
+            FTFactory.BuildLayoutManager(config, tree).Layout();
+
+            // The chart comes first, the detail pages after it.
+            Assert.InRange(tree.DetailStartAtIndex, 1, tree.PageCount - 1);
+            Assert.All(tree.Persons, p => Assert.InRange(p.DetailPageIndex, tree.DetailStartAtIndex + 1, tree.PageCount));
+
+            // Every son is in the book; daughters are not, as ShowGirl is off by default.
+            var names = tree.Persons.Select(p => p.Name).ToList();
+            Assert.Equal(new[] { "林德", "林文", "林山", "林水", "林武", "林川" }.OrderBy(n => n), names.OrderBy(n => n));
+
+            // Each generation is one row lower; a right-reading book puts the elder son right.
+            PagodaTreeNode Node(string name) => tree.Persons.Single(p => p.Name == name);
+            Assert.True(Node("林德").NodeY < Node("林文").NodeY && Node("林文").NodeY < Node("林山").NodeY);
+            Assert.Equal(Node("林文").NodeY, Node("林武").NodeY);
+            Assert.True(Node("林文").NodeX > Node("林武").NodeX);
+            Assert.True(Node("林山").NodeX > Node("林水").NodeX);
+
+            // Names are measured with the Chinese font: a glyph is a full em wide.
+            XFont font = config.ViewSetting.PagodaViewSetting.PeopleTextFont;
+            XSize size = XGraphics.CreateMeasureContext(new XSize(100, 100), XGraphicsUnit.Point, XPageDirection.Downwards).MeasureString("林德", font);
+            Assert.InRange(size.Width, 1.9 * font.Size, 2.1 * font.Size);
+        }
+    }
+}
