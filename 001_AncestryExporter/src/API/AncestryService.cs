@@ -26,7 +26,7 @@ namespace AncestryExporter.API
                 data.GenealogyID = jsonResult.Data._genealogyid;
                 return new DTO.AncestryDetailResult
                 {
-                    Result = 1,
+                    Result = 0,
                     Message = "成功",
                     Data = data
                 };
@@ -72,7 +72,7 @@ namespace AncestryExporter.API
                 data.GenealogyID = jsonResult.Data._genealogyid;
                 return new DTO.AncestryDetailResult
                 {
-                    Result = 1,
+                    Result = 0,
                     Message = "成功",
                     Data = data
                 };  
@@ -94,7 +94,7 @@ namespace AncestryExporter.API
                 var data = await _restService.AsyncRequestListPeopleJson(url);
                 return new DTO.AncestryDetailResult
                 {
-                    Result = 1,
+                    Result = 0,
                     Message = "成功",
                     ListPeopleData = data
                 };

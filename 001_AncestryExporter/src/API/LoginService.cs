@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 namespace AncestryExporter.API
 {
-    internal class LoginService : ServiceBase, ILoginService
+    public class LoginService : ServiceBase, ILoginService
     {
         public async Task<DTO.LoginResult> Login(string phoneNumber, string password)
         {

@@ -29,10 +29,10 @@ namespace AncestryExporter.Configration
         /// </summary>
         public class BookMark
         {
-            public BookMarkItem BookName { get; set; } = new BookMarkItem(0.15F, 28);
-            public BookMarkItem BookJuan { get; set; } = new BookMarkItem(0.15F, 24);
+            public BookMarkItem BookName { get; set; } = new BookMarkItem(0.15F, 13);
+            public BookMarkItem BookJuan { get; set; } = new BookMarkItem(0.15F, 16);
             public BookMarkItem BookBranchName { get; set; } = new BookMarkItem(0.50F, 18);
-            public BookMarkItem BookTemp { get; set; } = new BookMarkItem(0.10F, 24);
+            public BookMarkItem BookTemp { get; set; } = new BookMarkItem(0.10F, 16);
 
             public bool DrawBorder { get; set; } = true;
             public bool DrawBackgroundImage { get; set; }
@@ -43,8 +43,8 @@ namespace AncestryExporter.Configration
         public BookMark A3MiddleBookMark { get; set; } = new BookMark();
         public bool A3MiddleMarkModeEnable { get; set; }
 
-        public XFont BigBookTitleFont { get; set; } = FTDetailViewSetting.Font(28, XFontStyle.Bold);
-        public XFont MediumBookTitleFont { get; set; } = FTDetailViewSetting.Font(20, XFontStyle.Bold);
+        public XFont BigBookTitleFont { get; set; } = FTDetailViewSetting.Font(20, XFontStyle.Bold);
+        public XFont MediumBookTitleFont { get; set; } = FTDetailViewSetting.Font(11, XFontStyle.Bold);
         public XFont PageCodeFont { get; set; } = FTDetailViewSetting.Font(12);
         public XFont MidlePageCodeFont { get; set; } = FTDetailViewSetting.Font(12);
     }
