@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using FamilyTree.Image;
 using System;
 using System.Windows;
 using System.Windows.Controls;

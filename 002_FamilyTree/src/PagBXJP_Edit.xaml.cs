@@ -1,5 +1,3 @@
-using FamilyTree.Properties;
-using FamilyTree.Utility;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Drawing;

@@ -7,7 +7,6 @@ using System.Net.Http;
 using Newtonsoft;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using FamilyTree.Image;
 namespace FamilyTree
 {
     /// <summary>

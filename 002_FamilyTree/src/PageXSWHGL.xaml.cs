@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using FamilyTree.Pages;
 
 namespace FamilyTree
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using FamilyTree.Common;
 using System.Net.Http;
 
 namespace FamilyTree

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using FamilyTree.Common;
 using System.Net.Http;
 
 using System.Drawing;
