@@ -25,7 +25,6 @@ using Keys = System.Windows.Forms.Keys;
 using Control = System.Windows.Controls.Control;
 using TextBox = System.Windows.Controls.TextBox;
 using AncestryExporter.UI;
-using AncestryExporter.Extension;
 using System.Drawing;
 using AncestryExporter.API;
 using AncestryExporter.API.DTO;
@@ -89,7 +88,7 @@ namespace FamilyTree
                 var summary = await _ancestryService.GetGenealogyOutAncestrySummary(_GenealogyID);
                 //以下取分支的备注信息
                 string zhongfengbranchtext = _genealogyBranch[exportIndex]["ZhongFengBranchText"].ToString();
-                string jNumber = _genealogyBranch.Root["Data"]["GenealogyOutput"]["JuanName"].ToString();
+                string jNumber = _genealogyOutSet["Data"]["GenealogyOutput"]["JuanName"].ToString();
                 if (!string.IsNullOrEmpty(zhongfengbranchtext))
                 {
                     summary.Data.ds[0].Branch = zhongfengbranchtext;
@@ -192,7 +191,7 @@ namespace FamilyTree
                 {
                     MessageBox.Show(ex.Message, "提示", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 }
-                _exportingForm.Close();
+                _exportingForm?.Hide();
             }
             
         }
@@ -216,7 +215,7 @@ namespace FamilyTree
                 string showgirl = txtShowGill.SelectedIndex + "";
                 if(gGId == ""){
                     System.Windows.MessageBox.Show("温馨提示：导出家谱选项为空，请一辈清数据设置中选择所需要导出家谱。");
-                    _exportingForm.Close();
+                    _exportingForm?.Hide();
                     loadingwindow.Close();
                     popSelInfo.IsOpen = true;
                     mainGrid.IsEnabled = false;
@@ -231,7 +230,7 @@ namespace FamilyTree
                 if (generations == "")
                 {
                     System.Windows.MessageBox.Show("温馨提示：一辈清导出世代未设置，请到一辈清数据设置按要求设置。");
-                    _exportingForm.Close();
+                    _exportingForm?.Hide();
                     loadingwindow.Close();
                     popSelInfo.IsOpen = true;
                     mainGrid.IsEnabled = false;
@@ -273,7 +272,7 @@ namespace FamilyTree
             {
                 MessageBox.Show(ex.Message, "提示", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 loadingwindow.Close();
-                _exportingForm.Close();
+                _exportingForm?.Hide();
             }
         }
         private void ExportCallBack(int current,int from, int total)
@@ -448,7 +447,8 @@ namespace FamilyTree
             string responseorder = HttpClientHelper.GetResponse(urlorder);
 
             JObject obj = (JObject)JsonConvert.DeserializeObject(responseorder);
-            if (obj["Result"].ToString().Trim().Equals("0"))
+            // Result "0" is paid, as WPFPay's own poll reads it.
+            if (!obj["Result"].ToString().Trim().Equals("0"))
             {
                 //打款不成功
                 return false;

@@ -1,11 +1,9 @@
 using AncestryExporter.API.DTO;
 using AncestryExporter.Configration;
-using AncestryExporter.IBLL;
 using AncestryExporter.Layout;
 using AncestryExporter.Model;
 using AncestryExporter.Model.Tree;
 using AncestryExporter.UI;
-using GenealogyBackgroud;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

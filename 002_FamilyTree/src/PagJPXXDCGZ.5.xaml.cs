@@ -12,18 +12,13 @@ using System.Net;
 using System.Net.Http;
 using System.Net.WebSockets;
 using System.Web;
-using AncestryExporter.ancestryexpdll;
 using AncestryExporter.UI;
 using System.IO;
-using AncestryExporter.Param;
 using AncestryExporter.Configration;
 using System.Xaml;
 using System.Windows.Markup;
 using FamilyTree.Model;
 using AncestryExporter.Model;
-using AncestryExporter.Common;
-using FamilyTreePagoda;
-using FamilyTree.UI;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Drawing;
@@ -518,7 +513,7 @@ namespace FamilyTree
         {
             WPFPay f1 = new WPFPay(model, 1);
             bool? result = f1.ShowDialog();
-            f1._TEMER.Stop();
+            f1._TEMER?.Stop();
             string jieguo = _connStr + "/api/Payment/GetSaoMaOrderState?orderno=" + f1.OrderNo;
             string json = HttpClientHelper.GetResponse(jieguo);
             JObject o = (JObject)JsonConvert.DeserializeObject(json);

@@ -9,24 +9,18 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
 using System.Windows.Forms;
-using System.Windows.Xps.Packaging;
 
 using System.Drawing;
 using System.Data.OleDb;
 
-using Data_Source;
 using System.Xml.Xsl;
-using ZL.Common.DataService;
 using System.Web.UI;
-using ReadGenealogy.Model;
-using Smith.HtmlEditor;
 using System.Windows.Controls.Primitives;
 
-using JFDataPackage;
-using AncestryExporter.Models;
 using System.Drawing.Imaging;
 using AncestryExporter.UI;
-using AncestryExporter.Business;
+using AncestryExporter.API;
+using FTConfig = AncestryExporter.Configration.FTConfig;
 
 
 
@@ -37,6 +31,81 @@ namespace FamilyTree
     /// </summary>
     public partial class PagJPXXDCGZ : System.Windows.Controls.Page, IPayForm
     {
+        private String _connStr;
+        public MainWindow _parentWin;
+        private String _GenealogyOutID;
+        // the book output's id as the saved style set gives it (GenealogyOutID); null until then
+        private String _GenealogyID;
+        public String _GroupId;
+        public String _GroupName;
+        private String _GenealogyName;
+        private String _VolNumber;
+        // the answer of GetGenealogyOutSet; the export names its files by its GenealogyOutput.JuanName
+        private JObject _genealogyOutSet;
+        private bool _isFontNew = true;
+        private int _FontId = 0;
+        private String SelStyle = "";
+        private String cbGenealogyJuan2Value;
+        private JArray _genealogyBranch = new JArray();
+        private bool isDieJiShi = false;
+        private List<string> _sids;
+        private List<string> _sidnames;
+        private int _pdfstartpage = 1;
+        private int exportIndex = 0;
+        private String exportingSID;
+        private PDFExportingWindow _exportingForm = null;
+        private IAncestryService _ancestryService = new AncestryService();
+        private int _generationNum;
+        private int _rootnum;
+        private FTConfig config;
+        private String _MaleNum;
+
+        // 带参数的构造方法
+        public PagJPXXDCGZ(MainWindow ParentWindow, int Action, String Uid, String GroupId, String GroupName, String VolNumber, String GenealogyName)
+        {
+            // Set before the XAML loads: the watermark combo's SelectionChanged, which reads it,
+            // already runs while its first item is selected.
+            this._parentWin = ParentWindow;
+            InitializeComponent();
+            this._GenealogyOutID = Uid;
+            this._GroupId = GroupId;
+            this._GroupName = GroupName;
+            // An empty or null volume number falls back to "1".
+            this._VolNumber = String.IsNullOrEmpty(VolNumber) ? "1" : VolNumber;
+            this._GenealogyName = GenealogyName;
+        }
+
+        // 窗体加载事件
+        private void Page_Loaded(object sender, RoutedEventArgs e)
+        {
+            _connStr = ReadConfig.getIp();
+            initData();
+        }
+
+        #region 版式列表
+        private void initStyleList()
+        {
+            initStyleList("");
+        }
+        /// <summary>
+        /// Fills the style list from the server's book styles (JPStyle rows); sign narrows them
+        /// ("0" for the v10 edition), "" asks for all. A failed request leaves the list empty.
+        /// </summary>
+        private void initStyleList(string sign)
+        {
+            string url = _connStr + "/api/JPStyle/GetStyleList?sign=" + sign;
+            string rdatas = HttpClientHelper.GetResponse(url);
+            if (rdatas != null)
+            {
+                JObject json = (JObject)JsonConvert.DeserializeObject(rdatas);
+                if (json["Result"].ToString().Trim().Equals("0"))
+                {
+                    listMain.ItemsSource = JsonConvert.DeserializeObject<List<FamilyTree.Model.JPStyle>>(json["Data"].ToString());
+                }
+            }
+        }
+        #endregion
+
         #region -----------------------------导出设置标签------------------------------
         private void initFontStyle()
         {
@@ -60,6 +129,7 @@ namespace FamilyTree
                     gridMainShow.DataContext = genealogyBranch;
                     gridMain1.DataContext = genealogyBranch;
                     _genealogyBranch = genealogyBranch;
+                    _genealogyOutSet = json;
                     var genealogyFontSetObj = json["Data"]["GenealogyFontSet"];
                     // An empty font-set object means nothing has been saved for this export.
                     // _isFontNew is then true and _FontId 0 stands for no stored record. A missing
@@ -400,7 +470,7 @@ namespace FamilyTree
                 else if (_curStyleCode == "LineChartMergeLiebiaoDetailLeft"
                     || _curStyleCode == "LineChartMergeLBDetail2Left"
                     || _curStyleCode == "LineChartMergeLBTubiaoDetailLeft"
-                    || _curStyleCode == " HangingLineChartMerge_JiangxiXiaoShiLeft")
+                    || _curStyleCode == "HangingLineChartMerge_JiangxiXiaoShiLeft")
                 {
                     //方案要求默认A3
                     txtPageSize.SelectedIndex = 0;

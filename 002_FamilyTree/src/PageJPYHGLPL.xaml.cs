@@ -226,10 +226,10 @@ namespace FamilyTree
                     count = 3;
                     MessageBox.Show("温馨提示：试用版可以尝试测试3条短信！");
                 }
-                string gsmscountstr = _parentWin._UKEYRIGHT.note2.ToString();
+                string gsmscountstr = _parentWin._UKEYRIGHT.note2;
                 if (gsmscountstr == string.Empty || gsmscountstr == null)
                 {
-                    // An empty note2 falls back to a quota of 3.
+                    // An empty or missing note2 (no key) falls back to a quota of 3.
                     gsmscountstr = "3";//默认值3
                 }
                 int gsmscount = Convert.ToInt32(gsmscountstr);
