@@ -11,7 +11,11 @@ namespace PdfSharp.Drawing
 {
     public static class GdiBridge
     {
-        public static XRect ToXRect(this RectangleF r) => new XRect(r.X, r.Y, r.Width, r.Height);
+        /// <summary>
+        /// A System.Drawing rectangle may have a negative width or height (it then reaches left or
+        /// up from its corner); XRect may not, so it gets the same area the other way round.
+        /// </summary>
+        public static XRect ToXRect(this RectangleF r) => new XRect(new XPoint(r.Left, r.Top), new XPoint(r.Right, r.Bottom));
 
         public static XPoint ToXPoint(this PointF p) => new XPoint(p.X, p.Y);
 

@@ -413,9 +413,7 @@ namespace AncestryExporter.Model
                 }
                 else
                 {
-                    // The Left branch tests the descriptor's X from the last layout pass rather
-                    // than the new x.
-                    hasSplitByLine = SplitUtil.HasSplitByLineLeftDouble(contentWidth, n.X, width);
+                    hasSplitByLine = SplitUtil.HasSplitByLineLeftDouble(contentWidth, x, width);
                     if (hasSplitByLine)
                     {
                         x = x - leftOrRight * width;
@@ -537,7 +535,7 @@ namespace AncestryExporter.Model
                           break;
                       }  
                   }
-                  XRect onePeopleRect = new XRect(n.X, this.DetailY + this.DetailHeight / 10.0, peopleFont.Height, HEIGHT);
+                  XRect onePeopleRect = new XRect(n.X, this.DetailY + this.DetailHeight / 10.0, peopleFont.Height, n.Height);
                   
                   // Spouse text is moved down 35 units to leave room for the spouse label drawn at
                   // the normal top.
