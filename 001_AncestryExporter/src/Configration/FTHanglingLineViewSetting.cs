@@ -14,7 +14,9 @@ namespace AncestryExporter.Configration
         public int FirstCenterRank { get; set; }
         public bool DrawSpouse { get; set; }
 
-        public float TreeNodeWidth { get; set; } = 60;
+        // Two 16-pt name glyphs and a gap: the line to the children, at TreeNodeWidth +
+        // TreeNodeXSpace / 2, must stay left of the next generation's column (430 / 7 on A4).
+        public float TreeNodeWidth { get; set; } = 36;
         public float TreeNodeHeight { get; set; } = 20;
         public float TreeNodeXSpace { get; set; } = 20;
         public float TreeNodeYSpace { get; set; } = 10;

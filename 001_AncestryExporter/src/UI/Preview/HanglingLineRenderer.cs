@@ -670,7 +670,7 @@ namespace AncestryExporter.UI.Preview
             XRect rect = new XRect(paddingLeft, 
                                     detailTree.Y + 10,
                                     firstRectWidth,
-                                    peroidH);
+                                    detailTree.Height);
 
             // With several people the generation label is set vertically down the column. A single
             // row is too short for that, so the label runs horizontally.
@@ -811,7 +811,7 @@ namespace AncestryExporter.UI.Preview
             XRect rect = new XRect(paddingLeft,
                                     detailTree.Y + 10,
                                     firstRectWidth,
-                                    peroidH);
+                                    detailTree.Height);
 
             if (detailTree.Peoples.Count > 1)
             {
