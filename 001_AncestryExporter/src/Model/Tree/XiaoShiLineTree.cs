@@ -335,7 +335,7 @@ namespace AncestryExporter.Model.Tree {
             for (int i = 0; i < nodeList.Count; i++) {
                 NodeDrawData node = nodeList[i];
                 // Last-level nodes with descendants are queued to become roots of the next batch.
-                if (level + 1 == maxLevel && node.node.Child != null) {
+                if (level + 1 == maxLevel && node.node.GetChildren().Count > 0) {
                     nextNodeList.Add(node);
                 }
                 if (node.Parent != null) {
@@ -362,12 +362,10 @@ namespace AncestryExporter.Model.Tree {
                     page = new XiaoShiTablePage();
                     page.Page = PageNo + 1;
                     page.isFirstBatchPage = nLoopCount==0;
-                    page.StartRank = node.node.Rank;
+                    // The rank of column 0: the person who opens a page may stand in any column,
+                    // and a later batch's carried-over roots stand in column -1.
+                    page.StartRank = node.node.Rank - node.X;
                     page.RankCount = maxRankPerPage;
-                    // For a later batch, level 0 is the repeated parent generation, so visible
-                    // ranks start one higher.
-                    if (nLoopCount!=0 )
-                        page.StartRank++;
                     pages.Add(page);
                 }
                 else {

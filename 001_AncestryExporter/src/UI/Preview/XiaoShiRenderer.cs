@@ -770,13 +770,15 @@ namespace AncestryExporter.UI.Preview
                         int row = node.Parent.X;
                         // The parent's row is taken modulo 30, the number of body rows per page,
                         // to get its row on this page. The connector then runs up the column edge
-                        // from child to parent.
+                        // from child to parent, or to the top of the body rows when the parent
+                        // stands on an earlier page.
                         int line2 = node.Parent.Y % 30;
 
                         float x02 = x0;
                         float y2 = (float)ContentArea.Top + (line2 + 2) * height;
 
                         float y3 = y2 + height / 2;
+                        if (node.Parent.Y / 30 < node.Y / 30) y3 = (float)ContentArea.Top + 2 * height;
 
                         gfx.DrawLine(System.Drawing.Pens.Red, x02, y1, x02, y3);
 
