@@ -11,7 +11,9 @@ namespace PdfSharp.Drawing
 {
     public static class GdiBridge
     {
-        public static XRect ToXRect(this RectangleF r) => new XRect(r.X, r.Y, r.Width, r.Height);
+        // 1.50 took a RectangleF with a negative width or height as it was; the rectangle
+        // between its corners covers the same area.
+        public static XRect ToXRect(this RectangleF r) => new XRect(new XPoint(r.Left, r.Top), new XPoint(r.Right, r.Bottom));
 
         public static XPoint ToXPoint(this PointF p) => new XPoint(p.X, p.Y);
 

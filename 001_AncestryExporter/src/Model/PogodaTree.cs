@@ -588,13 +588,12 @@ namespace AncestryExporter.Model
 
         private void BuildPersonListDirectory(DirectoryJson directoryJson)
         {
-            int pdfStartPage = Config.PdfStartPage;
             foreach (var person in Persons)
             {
                 DirectoryJsonPerson directoryJsonPerson = new DirectoryJsonPerson();
-                // DetailPageIndex must already have been set by the detail layout. The printed
-                // page is that index offset by the start page, for example 3 + 1 = 4.
-                directoryJsonPerson.AtPage = person.DetailPageIndex+pdfStartPage;
+                // DetailPageIndex must already have been set by the detail layout; it is the
+                // printed page, the start page already added (PagodaTreeNode.ComputePageIndex).
+                directoryJsonPerson.AtPage = person.DetailPageIndex;
                 directoryJsonPerson.FirstName = person.FirstName;
                 directoryJsonPerson.Rank = person.Rank;
                 directoryJsonPerson.HasDiaoPai = person.BHasDiaoPai;

@@ -1982,7 +1982,7 @@ namespace AncestryExporter.UI.Preview
             {
                 var diaoPaiRect = new XRect(ruler.X - ruler.Width, PageDefine0.SushiContentNameArea.Bottom, ruler.Width, PageDefine0.ContentArea.Height - PageDefine0.SushiContentNameArea.Height);
 
-                var diaoPaiStrHeight = ruler.DiaoPaiInfo.Length * diaoPaiFont.Height;
+                var diaoPaiStrHeight = ("  " + ruler.DiaoPaiInfo).Length * diaoPaiFont.Height;
 
                 var innerDiaoPaiStrRect = new XRect(diaoPaiRect.X, diaoPaiRect.Top, ruler.Width, diaoPaiStrHeight);
 
