@@ -19,7 +19,6 @@ namespace PdfSharp.Drawing
         {
             public PdfDocument Document;
             public Graphics Graphics;
-            public XSize Size;
         }
 
         static readonly ConditionalWeakTable<XGraphics, Target> targets = new ConditionalWeakTable<XGraphics, Target>();
@@ -36,7 +35,7 @@ namespace PdfSharp.Drawing
             page.Width = XUnit.FromPoint(size.Width);
             page.Height = XUnit.FromPoint(size.Height);
             XGraphics gfx = XGraphics.FromPdfPage(page);
-            targets.Add(gfx, new Target { Document = document, Graphics = graphics, Size = size });
+            targets.Add(gfx, new Target { Document = document, Graphics = graphics });
             return gfx;
         }
 
@@ -49,17 +48,17 @@ namespace PdfSharp.Drawing
             if (!targets.TryGetValue(gfx, out target)) return;
             targets.Remove(gfx);
             gfx.Dispose();
-            using (Bitmap bitmap = Rasterize(target.Document, (int)Math.Ceiling(target.Size.Width), (int)Math.Ceiling(target.Size.Height)))
+            using (Bitmap bitmap = Rasterize(target.Document, 1))
             {
                 target.Graphics.DrawImageUnscaled(bitmap, 0, 0);
             }
         }
 
         /// <summary>
-        /// The first page of a document as a bitmap of the given size, transparent where nothing
-        /// is drawn.
+        /// The first page of a document as a bitmap of scale pixels a point, transparent where
+        /// nothing is drawn.
         /// </summary>
-        public static Bitmap Rasterize(PdfDocument document, int width, int height)
+        public static Bitmap Rasterize(PdfDocument document, double scale)
         {
             byte[] pdf;
             using (MemoryStream stream = new MemoryStream())
@@ -69,7 +68,7 @@ namespace PdfSharp.Drawing
             }
             lock (pdfium)
             {
-                using (var reader = DocLib.Instance.GetDocReader(pdf, new PageDimensions(width, height)))
+                using (var reader = DocLib.Instance.GetDocReader(pdf, new PageDimensions(scale)))
                 using (var page = reader.GetPageReader(0))
                 {
                     byte[] bgra = page.GetImage();

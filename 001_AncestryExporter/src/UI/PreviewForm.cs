@@ -105,7 +105,7 @@ namespace AncestryExporter.UI
                 _renderer.Render(gfx);
             }
             Image old = _pagePicture.Image;
-            _pagePicture.Image = GdiRaster.Rasterize(document, (int)(page.Width.Point * PreviewScale), (int)(page.Height.Point * PreviewScale));
+            _pagePicture.Image = GdiRaster.Rasterize(document, PreviewScale);
             if (old != null) old.Dispose();
 
             int last = Math.Min(index + PagesPerSheet, Tree.PageCount);
