@@ -29,16 +29,7 @@ namespace AncestryExporter.Tests
         /// </summary>
         static ILayoutManager PagodaBook(string file, out string indexFile)
         {
-            var service = new AncestryService();
-            var ancestry = service.GetAncestryDetail("JP10001", 0).Result;
-            var summary = service.GetAncestrySummary("JP10001").Result.Data.ds[0];
-            var config = new FTConfig(0, 1, 0, 0, 0, 1, false, 0, 0, false, summary.Note3, FTBookType.PagodaChartAndOushiDetailRight);
-            var tree = FTFactory.BuildTree(config);
-            tree.GenerateData(ancestry, summary);
-            var manager = FTFactory.BuildLayoutManager(config, tree);
-            var form = new PreviewForm(manager, "test");
-            form.LoadData();
-            form.MakePdf(false, file, null);
+            var manager = Books.MakePdf(Books.FromServer(FTBookType.PagodaChartAndOushiDetailRight), file);
             indexFile = new DirectoryInfo(FileHelper.DirectoryFolder).GetFiles("颍川陈氏宗谱_卷一_*.json").OrderBy(f => f.LastWriteTimeUtc).Last().FullName;
             return manager;
         }
@@ -48,9 +39,7 @@ namespace AncestryExporter.Tests
             var config = new FTConfig(FTBookType.DirectoryPage) { PDFOption = PDFOption.Simple };
             var tree = FTFactory.BuildTree(config);
             tree.GenerateDirectoryData(indexFile);
-            var form = new PreviewForm(FTFactory.BuildLayoutManager(config, tree), "test");
-            form.LoadData();
-            form.MakePdf(false, file, null);
+            Books.MakePdf(tree, file);
             return tree.TreeItems.OfType<DirectoryPersonSubTree>().SelectMany(s => s.SubItems).OfType<DirectoryPersonItem>().ToList();
         }
 

@@ -28,19 +28,9 @@ namespace AncestryExporter.Tests
         /// </summary>
         static string MakeBook(FTBookType bookType)
         {
-            var service = new AncestryService();
-            var ancestry = service.GetAncestryDetail("JP10001", 0).Result;
-            var summary = service.GetAncestrySummary("JP10001").Result.Data.ds[0];
-            var config = new FTConfig(0, 1, 0, 0, 0, 1, false, 0, 0, false, summary.Note3, bookType);
-            var tree = (HanglingLineTree)FTFactory.BuildTree(config);
-            tree.GenerateData(ancestry, summary);
-            var manager = FTFactory.BuildLayoutManager(config, tree);
-            var form = new PreviewForm(manager, "test");
-            form.LoadData();
-            string file = Path.Combine(Path.GetTempPath(), bookType + ".pdf");
-            form.MakePdf(false, file, null);
-            string[] texts = Pdf.PageTexts(file);
-            File.Delete(file);
+            var tree = (HanglingLineTree)Books.FromServer(bookType);
+            var config = tree.Config;
+            string[] texts = Books.PageTexts(tree, out var manager);
 
             double pageHeight = manager.PageDefine0.ContentArea.Height;
             Assert.All(Enumerable.Range(0, tree.PageCount), p => Assert.Contains(tree.TreeItems, i => i.Y < (p + 1) * pageHeight && i.Y + i.Height > p * pageHeight));

@@ -22,18 +22,8 @@ namespace AncestryExporter.Tests
 
         static PogodaTree MakeBook(FTBookType bookType, int isA4, out string[] pageTexts)
         {
-            var service = new AncestryService();
-            var ancestry = service.GetAncestryDetail("JP10001", 0).Result;
-            var summary = service.GetAncestrySummary("JP10001").Result.Data.ds[0];
-            var config = new FTConfig(0, 1, 0, 0, 0, 1, false, 0, isA4, false, summary.Note3, bookType);
-            var tree = (PogodaTree)FTFactory.BuildTree(config);
-            tree.GenerateData(ancestry, summary);
-            var form = new PreviewForm(FTFactory.BuildLayoutManager(config, tree), "test");
-            form.LoadData();
-            string file = Path.Combine(Path.GetTempPath(), bookType + ".pdf");
-            form.MakePdf(false, file, null);
-            pageTexts = Pdf.PageTexts(file).Select(Letters).ToArray();
-            File.Delete(file);
+            var tree = (PogodaTree)Books.FromServer(bookType, isA4: isA4);
+            pageTexts = Books.PageTexts(tree, out _).Select(Letters).ToArray();
             return tree;
         }
 

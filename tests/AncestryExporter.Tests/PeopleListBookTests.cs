@@ -30,9 +30,7 @@ namespace AncestryExporter.Tests
             var tree = FTFactory.BuildTree(config);
             tree.GenerateData(people, summary);
             string file = Path.Combine(Path.GetTempPath(), "list" + a3 + ".pdf");
-            var form = new PreviewForm(FTFactory.BuildLayoutManager(config, tree), "test");
-            form.LoadData();
-            form.MakePdf(false, file, null);
+            Books.MakePdf(tree, file);
 
             // Each person's biography (it starts with the name) and a tablet note are on the pages;
             // the generations before and after are not.

@@ -41,12 +41,7 @@ namespace AncestryExporter.Tests
         public void PdfShowsTheTablesAndEveryResume()
         {
             XiaoShiLineTree tree = Book("JP10001");
-            string file = Path.Combine(Path.GetTempPath(), "xiaoshi.pdf");
-            var form = new PreviewForm(FTFactory.BuildLayoutManager(tree.Config, tree), "test");
-            form.LoadData();
-            form.MakePdf(false, file, null);
-            string[] pages = Pdf.PageTexts(file).Select(Pdf.Flat).ToArray();
-            File.Delete(file);
+            string[] pages = Books.PageTexts(tree, out _).Select(Pdf.Flat).ToArray();
 
             // Generations 1-5, then 6 carried on under its father.
             Assert.Equal(new[] { PageType.GenealogyGraphic, PageType.GenealogyResume, PageType.GenealogyGraphic, PageType.GenealogyResume }, tree.Pages.Select(p => p.PageType));
