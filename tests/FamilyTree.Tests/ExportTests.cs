@@ -3,7 +3,6 @@ using AncestryExporter.API;
 using AncestryExporter.Configration;
 using AncestryExporter.Model;
 using AncestryExporter.Tests;
-using AncestryExporter.UI;
 using Xunit;
 
 namespace FamilyTree.Tests
@@ -34,9 +33,7 @@ namespace FamilyTree.Tests
                 var config = new FTConfig(0, 1, backWord, 0, 0, 1, false, 2, 0, false, "卷二", FTBookType.PagodaChartAndOushiDetailRight);
                 var tree = FTFactory.BuildTree(config);
                 tree.GenerateData(ancestries[backWord], summary);
-                var form = new PreviewForm(FTFactory.BuildLayoutManager(config, tree), "v3");
-                form.LoadData();
-                form.MakePdf(false, file, null);
+                Books.MakePdf(tree, file);
                 string text = Pdf.Flat(Pdf.Text(file));
                 File.Delete(file);
 
