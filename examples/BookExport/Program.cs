@@ -43,8 +43,9 @@ namespace BookExport
             PreviewForm previewForm = new PreviewForm(layoutManager, ConfigurationManager.AppSettings["version"]);
             previewForm.LoadData();
             if (preview) previewForm.ShowDialog();
-            previewForm.MakePdf(false, fileName, (current, from, total) => Console.WriteLine("page {0} of {1}", current + 1, total));
-            Console.WriteLine("{0}: {1} pages", fileName, layoutManager.FTTree.PageCount);
+            int pages = 0;
+            previewForm.MakePdf(false, fileName, (current, from, total) => Console.WriteLine("page {0} of {1}", current + 1, pages = total));
+            Console.WriteLine("{0}: {1} pages", fileName, pages);
             return 0;
         }
 

@@ -74,6 +74,18 @@ namespace AncestryExporter.Tests
         }
 
         /// <summary>
+        /// The full tree of a branch, as the client's branch preview makes it, is one page.
+        /// </summary>
+        [Fact]
+        public void FullTreeIsOnePage()
+        {
+            var tree = Books.FromServer(FTBookType.FullTreeCenter, "JP1000100004");
+            string[] pages = Books.PageTexts(tree, out _).Select(Letters).ToArray();
+            Assert.Single(pages);
+            foreach (string name in new[] { "光远", "宗岳", "宗海", "兴邦", "兴国", "家豪", "盛文" }) Assert.Contains(name, pages[0]);
+        }
+
+        /// <summary>
         /// Reading left, no text column of the detail pages is cut by a page's edge.
         /// </summary>
         [Fact]

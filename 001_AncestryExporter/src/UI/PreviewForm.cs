@@ -70,6 +70,13 @@ namespace AncestryExporter.UI
         int PagesPerSheet { get { return Style.PageSize == PageSize.A3 ? 2 : 1; } }
 
         /// <summary>
+        /// A book cut as a single page (the full trees) is one page as large as its content.
+        /// </summary>
+        bool SinglePage { get { return Tree.Config.PaperCutMode == PaperCutMode.SiglePage; } }
+
+        int PageCount { get { return SinglePage ? 1 : Tree.PageCount; } }
+
+        /// <summary>
         /// Lays the book out and takes the renderer of its book type.
         /// </summary>
         public void LoadData()
@@ -93,7 +100,7 @@ namespace AncestryExporter.UI
         /// </summary>
         void ShowPage(int index)
         {
-            if (index < 0 || index >= Tree.PageCount) return;
+            if (index < 0 || index >= PageCount) return;
             _pageIndex = index;
 
             PdfDocument document = new PdfDocument();
@@ -108,15 +115,15 @@ namespace AncestryExporter.UI
             _pagePicture.Image = GdiRaster.Rasterize(document, PreviewScale);
             if (old != null) old.Dispose();
 
-            int last = Math.Min(index + PagesPerSheet, Tree.PageCount);
-            _pageLabel.Text = string.Format("第{0}页/共{1}页", last == index + 1 ? (index + 1).ToString() : (index + 1) + "-" + last, Tree.PageCount);
+            int last = Math.Min(index + PagesPerSheet, PageCount);
+            _pageLabel.Text = string.Format("第{0}页/共{1}页", last == index + 1 ? (index + 1).ToString() : (index + 1) + "-" + last, PageCount);
             _previousButton.Enabled = index > 0;
-            _nextButton.Enabled = index + PagesPerSheet < Tree.PageCount;
+            _nextButton.Enabled = index + PagesPerSheet < PageCount;
         }
 
         /// <summary>
         /// Adds a page in the book's paper size: an A4 page, or an A3 sheet across that holds two
-        /// A4 pages.
+        /// A4 pages; a single-page book's page has the margins of its content on both sides.
         /// </summary>
         PdfPage AddSheet(PdfDocument document)
         {
@@ -124,6 +131,12 @@ namespace AncestryExporter.UI
             XSize a4 = PageSizeConverter.ToSize(PageSize.A4);
             page.Width = XUnit.FromPoint(a4.Width * PagesPerSheet);
             page.Height = XUnit.FromPoint(a4.Height);
+            if (SinglePage)
+            {
+                RectangleF content = _layoutManager.PageDefine0.ContentArea;
+                page.Width = XUnit.FromPoint(content.Right + content.Left);
+                page.Height = XUnit.FromPoint(content.Bottom + content.Top);
+            }
             return page;
         }
 
@@ -145,7 +158,7 @@ namespace AncestryExporter.UI
                 }
             }
 
-            int total = Tree.PageCount;
+            int total = PageCount;
             PdfDocument document = new PdfDocument();
             document.Info.Creator = _version;
             _renderer.IsPreview = false;
@@ -174,7 +187,7 @@ namespace AncestryExporter.UI
         {
             if (PayForm == null) return true;
             OrderInfo order = Tree.Config.orderInfo ?? new OrderInfo();
-            order.PageNum = Tree.PageCount;
+            order.PageNum = PageCount;
             int paidPages, paidPeople;
             int.TryParse(order.payedPageNum, out paidPages);
             int.TryParse(order.payedPersonNum, out paidPeople);
