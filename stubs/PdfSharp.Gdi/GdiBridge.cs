@@ -44,11 +44,7 @@ namespace PdfSharp.Drawing
 
         public static void DrawRectangle(this XGraphics gfx, XBrush brush, RectangleF rect) => gfx.DrawRectangle(brush, rect.ToXRect());
 
-        public static void DrawRectangle(this XGraphics gfx, Brush brush, RectangleF rect) => gfx.DrawRectangle(brush.ToXBrush(), rect.ToXRect());
-
         public static void DrawRectangle(this XGraphics gfx, XPen pen, XBrush brush, RectangleF rect) => gfx.DrawRectangle(pen, brush, rect.ToXRect());
-
-        public static void DrawRectangle(this XGraphics gfx, XPen pen, Brush brush, RectangleF rect) => gfx.DrawRectangle(pen, brush.ToXBrush(), rect.ToXRect());
 
         public static void DrawRectangle(this XGraphics gfx, XPen pen, Brush brush, XRect rect) => gfx.DrawRectangle(pen, brush.ToXBrush(), rect);
 
@@ -64,19 +60,11 @@ namespace PdfSharp.Drawing
 
         public static void DrawLine(this XGraphics gfx, Pen pen, double x1, double y1, double x2, double y2) => gfx.DrawLine(pen.ToXPen(), x1, y1, x2, y2);
 
-        public static void DrawString(this XGraphics gfx, string text, XFont font, XBrush brush, RectangleF rect) => gfx.DrawString(text, font, brush, rect.ToXRect());
-
         public static void DrawString(this XGraphics gfx, string text, XFont font, XBrush brush, RectangleF rect, XStringFormat format) => gfx.DrawString(text, font, brush, rect.ToXRect(), format);
-
-        public static void DrawString(this XGraphics gfx, string text, XFont font, XBrush brush, Rectangle rect) => gfx.DrawString(text, font, brush, new XRect(rect.X, rect.Y, rect.Width, rect.Height));
 
         public static void DrawString(this XGraphics gfx, string text, XFont font, XBrush brush, PointF point) => gfx.DrawString(text, font, brush, point.ToXPoint());
 
-        public static void DrawString(this XGraphics gfx, string text, XFont font, Brush brush, RectangleF rect) => gfx.DrawString(text, font, brush.ToXBrush(), rect.ToXRect());
-
         public static void DrawString(this XGraphics gfx, string text, XFont font, Brush brush, PointF point) => gfx.DrawString(text, font, brush.ToXBrush(), point.ToXPoint());
-
-        public static void DrawString(this XGraphics gfx, string text, XFont font, Brush brush, XRect rect) => gfx.DrawString(text, font, brush.ToXBrush(), rect);
 
         public static void DrawImage(this XGraphics gfx, Image image, XRect rect) => gfx.DrawImage(FromGdiPlusImage(image), rect);
 
@@ -92,8 +80,5 @@ namespace PdfSharp.Drawing
 
         public static void DrawString(this XTextFormatter tf, string text, XFont font, Brush brush, XRect rect) => tf.DrawString(text, font, brush.ToXBrush(), rect);
 
-        public static void DrawString(this XTextFormatter tf, string text, XFont font, Brush brush, RectangleF rect) => tf.DrawString(text, font, brush.ToXBrush(), rect.ToXRect());
-
-        public static void DrawString(this XTextFormatter tf, string text, XFont font, Brush brush, RectangleF rect, XStringFormat format) => tf.DrawString(text, font, brush.ToXBrush(), rect.ToXRect(), format);
     }
 }
