@@ -23,6 +23,15 @@ namespace FamilyTree
             pbProcess.Maximum = total;
         }
 
+        /// <summary>
+        /// Closing with × only hides the window: its page keeps it and shows it on the next export.
+        /// </summary>
+        protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+        {
+            e.Cancel = true;
+            Hide();
+        }
+
 
     }
 }
