@@ -377,7 +377,7 @@ namespace FamilyTree
 
         public static DataSet Query(string SQLString)
         {
-            using (MySqlConnection connection = new MySqlConnection("server=203.0.113.10;database=jp;uid=root;pwd=YOUR_DB_PASSWORD"))
+            using (MySqlConnection connection = new MySqlConnection(ReadConfig.getConnStr()))
             {
                 DataSet ds = new DataSet();
                 
@@ -403,7 +403,7 @@ namespace FamilyTree
 
         public static DataSet Query(string SQLString, params MySqlParameter[] cmdParms)
         {
-            using (MySqlConnection connection = new MySqlConnection("server=203.0.113.10;database=jp;uid=root;pwd=YOUR_DB_PASSWORD"))
+            using (MySqlConnection connection = new MySqlConnection(ReadConfig.getConnStr()))
             {
                 DataSet ds = new DataSet();
 
@@ -436,7 +436,7 @@ namespace FamilyTree
 #region  数据库操作
         public static int ExecuteSql(string SQLString)
         {
-            using (MySqlConnection connection = new MySqlConnection("server=203.0.113.10;database=jp;uid=root;pwd=YOUR_DB_PASSWORD"))
+            using (MySqlConnection connection = new MySqlConnection(ReadConfig.getConnStr()))
             {
                 using (MySqlCommand cmd = new MySqlCommand(SQLString, connection))
                 {
@@ -461,7 +461,7 @@ namespace FamilyTree
 
         public static int ExecuteSql(string SQLString, params MySqlParameter[] cmdParms)
         {
-            using (MySqlConnection connection = new MySqlConnection("server=203.0.113.10;database=jp;uid=root;pwd=YOUR_DB_PASSWORD"))
+            using (MySqlConnection connection = new MySqlConnection(ReadConfig.getConnStr()))
             {
                 using (MySqlCommand cmd = new MySqlCommand(SQLString, connection))
                 {

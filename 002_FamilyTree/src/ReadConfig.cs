@@ -38,6 +38,11 @@ namespace FamilyTree
         {
             return ConfigurationManager.AppSettings["Channel"].Trim();
         }
+        //头像下载所用的数据库连接串
+        public static string getConnStr()
+        {
+            return ConfigurationManager.AppSettings["connStr"];
+        }
         /// <summary>
         /// 得到用户名
         /// </summary>
