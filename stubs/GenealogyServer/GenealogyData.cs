@@ -1,5 +1,6 @@
 // Stand-in for the genealogy server: the data it serves, read from the JSON files of its data
-// folder (genealogy-*.json, outputs.json, users.json), and the trees and lists computed from them.
+// folder (genealogy-*.json, outputs.json, users.json; the client's records in ClientData.cs), and
+// the trees and lists computed from them. Kept in memory: changes are not written back.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +12,9 @@ namespace GenealogyStandIn
     public class Person
     {
         public string Sid, Name, Surname, Sex, Father, SpouseOf, Sort, Word, Cjcj, Resume, Note1, Note2, Buried, DiaoPai;
+        public string Phone, HeadImg;
+        /// <summary>The member form's other fields (BirthDate, Education, ...), by the client's names.</summary>
+        public Dictionary<string, string> More = new Dictionary<string, string>();
     }
 
     public class Genealogy
@@ -18,6 +22,8 @@ namespace GenealogyStandIn
         public string Id, Name, Surname, HallName, Area, Branch, Note3, Seniority;
         public int FirstGeneration = 1;
         public List<Person> People = new List<Person>();
+        /// <summary>The number of the last Sid given out, so a deleted person's Sid is not given again.</summary>
+        [JsonIgnore] public int LastNumber;
     }
 
     public class BookOutput
@@ -29,6 +35,8 @@ namespace GenealogyStandIn
     public class User
     {
         public string Uid, PeopleId, Phone, Name, Password;
+        /// <summary>Lower-case hex MD5 of "jia" + password + "PU", as the client sends it.</summary>
+        [JsonIgnore] public string PasswordMd5;
     }
 
     /// <summary>One person as the client's TreeNodeDto reads it; spouses sit in Child with Type "1".</summary>
@@ -45,7 +53,7 @@ namespace GenealogyStandIn
         public List<NodeJson> personList = new List<NodeJson>();
     }
 
-    public class GenealogyData
+    public partial class GenealogyData
     {
         public List<Genealogy> Genealogies = new List<Genealogy>();
         public List<BookOutput> Outputs = new List<BookOutput>();
@@ -61,6 +69,7 @@ namespace GenealogyStandIn
                 d.Genealogies.Add(Read<Genealogy>(f));
             d.Outputs = Read<List<BookOutput>>(Path.Combine(folder, "outputs.json"));
             d.Users = Read<List<User>>(Path.Combine(folder, "users.json"));
+            d.LoadClientData(folder);
             foreach (var g in d.Genealogies)
             {
                 foreach (var p in g.People)
@@ -69,8 +78,9 @@ namespace GenealogyStandIn
                     d._bySid[p.Sid] = p;
                     d._genealogyOf[p.Sid] = g;
                 }
-                if (g.People.Count(p => p.Father == null && p.SpouseOf == null) != 1)
-                    throw new InvalidDataException("genealogy " + g.Id + " must have exactly one root person");
+                // A new genealogy has no people yet, so no root.
+                if (g.People.Count(p => p.Father == null && p.SpouseOf == null) > 1)
+                    throw new InvalidDataException("genealogy " + g.Id + " must have at most one root person");
                 foreach (var p in g.People)
                     if ((p.Father ?? p.SpouseOf) is string r && (!d._bySid.ContainsKey(r) || d._genealogyOf[r] != g))
                         throw new InvalidDataException(p.Sid + " refers to unknown person " + r);
@@ -83,7 +93,25 @@ namespace GenealogyStandIn
         public Genealogy FindGenealogy(string id) => Genealogies.FirstOrDefault(g => g.Id == id);
         public Genealogy GenealogyOf(Person p) => _genealogyOf[p.Sid];
         public Person FindPerson(string sid) => sid != null && _bySid.TryGetValue(sid, out var p) ? p : null;
-        public Person RootOf(Genealogy g) => g.People.Single(p => p.Father == null && p.SpouseOf == null);
+        /// <summary>The first person of g; null while g has no people.</summary>
+        public Person RootOf(Genealogy g) => g.People.SingleOrDefault(p => p.Father == null && p.SpouseOf == null);
+
+        /// <summary>Adds p (its Sid made from g's id and the next number) to g.</summary>
+        public void AddPerson(Genealogy g, Person p)
+        {
+            g.LastNumber = 1 + Math.Max(g.LastNumber, g.People.Select(x => int.TryParse(x.Sid.Substring(g.Id.Length), out var n) ? n : 0).DefaultIfEmpty(0).Max());
+            p.Sid = g.Id + g.LastNumber.ToString("D5");
+            g.People.Add(p);
+            _bySid[p.Sid] = p;
+            _genealogyOf[p.Sid] = g;
+        }
+
+        public void RemovePerson(Person p)
+        {
+            _genealogyOf[p.Sid].People.Remove(p);
+            _bySid.Remove(p.Sid);
+            _genealogyOf.Remove(p.Sid);
+        }
 
         /// <summary>Blood children, sons first, then by birth order.</summary>
         public List<Person> ChildrenOf(Person p) => GenealogyOf(p).People.Where(c => c.Father == p.Sid)
@@ -142,7 +170,7 @@ namespace GenealogyStandIn
         {
             var line = new List<Person>();
             void Walk(Person p) { line.Add(p); foreach (var c in ChildrenOf(p)) Walk(c); }
-            Walk(RootOf(g));
+            if (RootOf(g) is Person root) Walk(root);
             return generations.Select(gen => new PeopleGroupJson
             {
                 generation = gen,

@@ -1,6 +1,8 @@
 // Stand-in for the genealogy server: an HttpListener on http://127.0.0.1:<port>/ that answers the
-// GET endpoints the AncestryExporter library calls, every answer computed from the data folder.
-// Answers are {"Result": 0 (success) or nonzero, "Message": "...", "Data": ...}.
+// endpoints the AncestryExporter library and the FamilyTree client call, every answer computed
+// from the data folder and what the client posted since (kept in memory).
+// Answers are {"Result": ..., "Message": "...", "Data": ...}; which Result means success differs
+// per endpoint, as the client reads it (0 for most).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -11,6 +13,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace GenealogyStandIn
 {
@@ -18,6 +21,7 @@ namespace GenealogyStandIn
     {
         readonly HttpListener _listener = new HttpListener();
         readonly ConcurrentDictionary<string, string> _jsonFiles = new ConcurrentDictionary<string, string>();
+        readonly object _gate = new object(); // requests run concurrently; the handlers change Data
         public GenealogyData Data { get; }
         public int Port { get; }
         public string BaseUrl => "http://127.0.0.1:" + Port;
@@ -28,6 +32,7 @@ namespace GenealogyStandIn
         {
             Port = port;
             Data = GenealogyData.Load(dataFolder ?? DefaultDataFolder);
+            foreach (var u in Data.Users) u.PasswordMd5 = PasswordMd5(u.Password);
         }
 
         /// <summary>Loads the data folder (default: data/ beside the assembly) and starts listening.</summary>
@@ -58,26 +63,35 @@ namespace GenealogyStandIn
         {
             public int Status = 200;
             public string Body;
+            public byte[] Bytes; // instead of Body, for a file
+            public string ContentType = "application/json; charset=utf-8";
         }
 
         static Reply Ok(object data, string message = "成功") => Json(new { Result = 0, Message = message, Data = data });
         static Reply Fail(string message, int result = 1) => Json(new { Result = result, Message = message, Data = (object)null });
         static Reply Json(object o) => new Reply { Body = JsonConvert.SerializeObject(o) };
+        /// <summary>An answer with the Result its callers read (success or failure).</summary>
+        static Reply Answer(int result, string message, object data) => Json(new { Result = result, Message = message, Data = data });
 
         void Serve(HttpListenerContext ctx)
         {
             Reply r;
-            try { r = Route(ctx.Request); }
+            try
+            {
+                var body = new MemoryStream();
+                ctx.Request.InputStream.CopyTo(body); // read before taking the lock
+                lock (_gate) r = Route(ctx.Request, body.ToArray());
+            }
             catch (Exception e) { r = Fail("服务器错误: " + e.Message, 500); r.Status = 500; }
-            var bytes = new UTF8Encoding(false).GetBytes(r.Body);
+            var bytes = r.Bytes ?? new UTF8Encoding(false).GetBytes(r.Body);
             ctx.Response.StatusCode = r.Status;
-            ctx.Response.ContentType = "application/json; charset=utf-8";
+            ctx.Response.ContentType = r.ContentType;
             ctx.Response.ContentLength64 = bytes.Length;
             try { ctx.Response.OutputStream.Write(bytes, 0, bytes.Length); ctx.Response.Close(); }
             catch (Exception) { } // client went away
         }
 
-        Reply Route(HttpListenerRequest req)
+        Reply Route(HttpListenerRequest req, byte[] body)
         {
             var raw = req.RawUrl ?? "/";
             // Unescaped UTF-8 bytes in the request line reach us one char per byte: decode them again.
@@ -86,6 +100,7 @@ namespace GenealogyStandIn
             var path = Uri.UnescapeDataString(qi < 0 ? raw : raw.Substring(0, qi)).TrimEnd('/');
             var q = ParseQuery(qi < 0 ? "" : raw.Substring(qi + 1));
             var baseUrl = req.Url.GetLeftPart(UriPartial.Authority);
+            if (req.HttpMethod == "POST") return RoutePost(path.ToLowerInvariant(), q, req.ContentType, body, baseUrl);
             if (req.HttpMethod != "GET") return NotFound();
             switch (path.ToLowerInvariant())
             {
@@ -95,9 +110,73 @@ namespace GenealogyStandIn
                 case "/api/projectoutput/getgroupgenerationnopersons": return GetGroupGenerationNoPersons(q, baseUrl);
                 case "/api/user/login": return Login(q);
                 case "/api/payment/getgenealogypayedinfo": return GetGenealogyPayedInfo(q);
+                case "/api/payment/getsaomaorderstate": return GetSaoMaOrderState(q);
+                // start-up, projects, user
+                case "/api/host/getvserioninfo": return GetVserionInfo(q);
+                case "/api/genealogy/genealogyallqueryright": return GenealogyALLQueryRight(q);
+                case "/api/genealogy/genealogygroupright": return GenealogyGroupRight(q);
+                case "/api/genealogy/getgenealogyidnamebygroup": return GetGenealogyIDNamebyGroup(q);
+                case "/api/genealogy/genealogynull": return GenealogyNull(q);
+                case "/api/news/getnewsjson": return GetNewsJson(q);
+                // 智能排版 (export page)
+                case "/api/projectoutput/projectgroupoutputlistright": return ProjectGroupOutputListRight(q);
+                case "/api/jpstyle/getstylelist": return GetStyleList(q);
+                case "/api/projectoutput/getgenealogyoutset": return GetGenealogyOutSet(q);
+                case "/api/projectoutput/getmygroupgenealogys": return GetMyGroupGenealogys(q);
+                case "/api/projectoutput/getbranchancestor": return GetBranchAncestor(q);
+                case "/api/projectoutput/deletejsondata": return DeleteJsonData(q);
+                case "/api/family/getfather": return GetFather(q);
+                case "/api/jpfontstyledirectory/getgenealogyoutfontset": return GetGenealogyOutFontSet(q);
+                // members: invitations, audit, lists, the member form
+                case "/api/personnel/getgenealogyphoneuser": return GetGenealogyPhoneUser(q);
+                case "/api/sms/gethistorylist": return GetHistoryList(q);
+                case "/api/personnel/updatephoneandsendsms": return UpdatePhoneAndSendSMS(q);
+                case "/api/personneltemp/getlist": return PersonnelTempList(q);
+                case "/api/personneltemp/auditinsertpass":
+                case "/api/personneltemp/auditupdatepass": return Audit(q, true);
+                case "/api/personneltemp/auditnopass": return Audit(q, false);
+                case "/api/personnel/getfamilyrelatypeuser": return GetFamilyRelaTypeUser(q);
+                case "/api/personnel/getgenealogygroupuser": return GetGenealogyGroupUser(q);
+                case "/api/personnel/getperson": return GetPerson(q);
+                case "/api/family/getfatherbysubsid": return GetFatherbySubSID(q);
+                case "/api/family/getchildbyname": return GetChildbyName(q);
+                case "/api/personnel/getfamilyrelation": return GetFamilyRelation(q);
+                case "/api/user/getuserheadimg": return GetUserHeadImg(q);
+                case "/api/user/updateheadimg": return UpdateHeadImg(q);
+                // registration forms (户主登记表, 收集登记)
+                case "/api/registform/getmainpersonlist": return GetMainPersonList(q);
+                case "/api/registform/getrelationpersonlist": return GetRelationPersonList(q);
+                case "/api/registform/sethuzhusid": return SetHuZhuSID(q);
+                case "/api/registform/setrelationpersonsid": return SetRelationPersonSID(q);
+                case "/api/registform/sethuzhuexported": return SetHuZhuExported(q);
             }
-            if (path.StartsWith("/json/", StringComparison.Ordinal) && _jsonFiles.TryGetValue(path.Substring(6), out var body))
-                return new Reply { Body = body };
+            if (path.StartsWith("/json/", StringComparison.Ordinal) && _jsonFiles.TryGetValue(path.Substring(6), out var json))
+                return new Reply { Body = json };
+            if (path.StartsWith("/uploads/", StringComparison.Ordinal) && _uploads.TryGetValue(path.Substring(9), out var file))
+                return new Reply { Bytes = file, ContentType = ImageType(path) };
+            return NotFound();
+        }
+
+        Reply RoutePost(string path, Dictionary<string, string> q, string contentType, byte[] body, string baseUrl)
+        {
+            if (path == "/api/upload/uploadmemorialheadimg") return UploadMemorialHeadImg(contentType, body, baseUrl);
+            JObject b = null;
+            try { if (body.Length > 0) b = JObject.Parse(Encoding.UTF8.GetString(body)); }
+            catch (JsonException) { return Fail("请求内容不是 JSON 对象"); }
+            switch (path)
+            {
+                case "/api/projectoutput/addgenealogyoutput": return AddGenealogyOutput(b);
+                case "/api/jpfontstyle/add": return SaveFontStyle(b, true);
+                case "/api/jpfontstyle/update": return SaveFontStyle(b, false);
+                case "/api/projectoutput/savebranchjson": return SaveBranchJson(b, true);
+                case "/api/projectoutput/updatebranchjson": return SaveBranchJson(b, false);
+                case "/api/payment/jiapuorder": return JiaPuOrder(b);
+                case "/api/registform/addmainperson": return AddMainPerson(b);
+                case "/api/personnel/addpeople": return AddPeople(b);
+                case "/api/user/updatapasswordbyold": return UpdataPassWordByOld(b);
+                case "/api/personnel/getformjson": return GetFormJson(q);
+                case "/api/personnel/deletepeople": return DeletePeople(q);
+            }
             return NotFound();
         }
 
@@ -117,6 +196,11 @@ namespace GenealogyStandIn
         }
 
         static string Arg(Dictionary<string, string> q, string name) => q.TryGetValue(name, out var v) ? v.Trim() : "";
+
+        /// <summary>A posted value as text; null when the body, the key or its value is missing.</summary>
+        static string Field(JObject b, string key) => b?[key] == null || b[key].Type == JTokenType.Null ? null : b[key].ToString();
+
+        static int IntArg(Dictionary<string, string> q, string name, int otherwise) => int.TryParse(Arg(q, name), out var n) ? n : otherwise;
 
         /// <summary>Keeps a generated JSON file under /json/ and answers with its address.</summary>
         Reply Publish(string name, object content, string genealogyId, string baseUrl)
@@ -155,7 +239,7 @@ namespace GenealogyStandIn
             var k = Arg(q, "keyword");
             if (k == "") return Fail("缺少参数 keyword");
             var ds = Data.Genealogies.Where(g => g.Id == k || g.Name.Contains(k))
-                .Select(g => Summary(g.Id, g, g.Name, Data.RootOf(g).Name, g.Branch, g.Note3)).ToList();
+                .Select(g => Summary(g.Id, g, g.Name, Data.RootOf(g)?.Name ?? "", g.Branch, g.Note3)).ToList();
             return ds.Count == 0 ? Fail("未找到家谱: " + k) : Ok(new { ds });
         }
 
@@ -178,6 +262,7 @@ namespace GenealogyStandIn
             var gid = Arg(q, "genealogyId");
             if (gid == "" || gid == "0") gid = o.GenealogyId;
             if (gid != o.GenealogyId) return Fail("家谱 " + gid + " 不属于项目 " + o.Id);
+            if (Data.RootOf(Data.FindGenealogy(gid)) == null) return Fail("家谱还没有人员: " + gid);
             var list = new List<int>();
             foreach (var s in Arg(q, "generations").Split(new[] { ',', '，' }, StringSplitOptions.RemoveEmptyEntries))
             {
@@ -200,9 +285,13 @@ namespace GenealogyStandIn
                 return Fail("签名错误");
             var u = Data.Users.FirstOrDefault(x => x.Phone == phone);
             if (u == null) return Fail("用户不存在");
-            if (u.Password != pwd) return Fail("密码错误");
-            return Ok(new { UId = u.Uid, Peopleid = u.PeopleId, Mobilephone = u.Phone, Username = u.Name, Password = "" }, "登录成功");
+            if (u.PasswordMd5 != PasswordMd5(pwd)) return Fail("密码错误");
+            // Username is the account (the phone): the client sends it back as RegisterPhone.
+            return Ok(new { UId = u.Uid, Peopleid = u.PeopleId, Mobilephone = u.Phone, Username = u.Phone, Password = "" }, "登录成功");
         }
+
+        /// <summary>The hash the client sends when the password changes (PageUserPWD).</summary>
+        static string PasswordMd5(string password) => Md5Hex("jia" + password + "PU");
 
         static string Md5Hex(string s)
         {

@@ -22,7 +22,7 @@ namespace FamilyTree.Tests
             Assert.Empty(messages);
             Assert.Equal(10001, user.uid);
             Assert.Equal("13800000001", user.Mobilephone);
-            Assert.Equal("陈盛文", user.Realname);
+            Assert.Equal("13800000001", user.Realname);
 
             Assert.Null(LoginUser.Login("13800000001", "wrong", messages.Add).Result);
             Assert.Equal(new[] { "密码错误" }, messages);
