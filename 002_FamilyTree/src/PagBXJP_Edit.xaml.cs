@@ -370,8 +370,10 @@ namespace FamilyTree
                 // message and changes nothing on the page.
                 if (Result == "10" || Result == "0")
                 {
-                    string mySid = addPE.Sid;
                     string newsid =obj2["Data"]["SID"] +"";
+                    // A new person's portrait belongs to the SID the server gave them; addPE.Sid is
+                    // the selected relative's.
+                    string mySid = _isNew ? newsid : addPE.Sid;
                     //保存头像数据
                     if (!string.IsNullOrEmpty(_headimgFile))
                     {

@@ -15,22 +15,13 @@ namespace FamilyTree
         {
             Title = GetType().Name;
             Background = System.Windows.Media.Brushes.White;
-            Content = new TextBlock { Text = Title + "：此页面的代码不在本源码中。", Margin = new Thickness(20), FontSize = 16 };
+            Content = MissingLine(Title);
         }
-    }
 
-    /// <summary>Member entry and the genealogy query modes "1" to "4"; PagBXJP_Edit reads its fields.</summary>
-    public class PagBXJP : MissingPage
-    {
-        public string GenealogyID;
-        public string GenealogyName;
-        public string uid;
-
-        public PagBXJP(MainWindow parentWin, string genealogyID, string genealogyName, string uid, string mode = "")
+        /// <summary>The line shown in place of a page, or a page's mode, whose code is missing.</summary>
+        public static TextBlock MissingLine(string name)
         {
-            GenealogyID = genealogyID;
-            GenealogyName = genealogyName;
-            this.uid = uid;
+            return new TextBlock { Text = name + "：此页面的代码不在本源码中。", Margin = new Thickness(20), FontSize = 16 };
         }
     }
 
