@@ -63,6 +63,9 @@ namespace GenealogyStandIn
 
         public static JObject FindRow(List<JObject> rows, string id) => rows.FirstOrDefault(r => (string)r["Id"] == id);
 
-        public static int NextId(IEnumerable<JObject> rows) => rows.Select(r => (int)r["Id"]).DefaultIfEmpty(0).Max() + 1;
+        /// <summary>One more than the largest id (1 when there is none).</summary>
+        public static int NextId(IEnumerable<int> ids) => ids.DefaultIfEmpty(0).Max() + 1;
+
+        public static int NextId(IEnumerable<JObject> rows) => NextId(rows.Select(r => (int)r["Id"]));
     }
 }

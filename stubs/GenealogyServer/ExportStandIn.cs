@@ -28,7 +28,7 @@ namespace GenealogyStandIn
             if (p == null || p.Genealogies.Count == 0) return Fail("项目不存在: " + Field(b, "GroupId"));
             var o = new BookOutput
             {
-                Id = Data.Outputs.Select(x => x.Id).DefaultIfEmpty(0).Max() + 1, GenealogyId = p.Genealogies[0], Name = Field(b, "GenealogyName") ?? "",
+                Id = GenealogyData.NextId(Data.Outputs.Select(x => x.Id)), GenealogyId = p.Genealogies[0], Name = Field(b, "GenealogyName") ?? "",
                 Branch = Field(b, "Branch") ?? "", Ancestor = Field(b, "Ancestor") ?? "", Note3 = Field(b, "JuanName") ?? ""
             };
             Data.Outputs.Add(o);
@@ -128,7 +128,7 @@ namespace GenealogyStandIn
                 var founder = Data.FindPerson(Field(b, "_userid"));
                 if (o == null) return Fail("家谱导出不存在: " + Field(b, "_genealogyoutid"));
                 if (founder == null || founder.SpouseOf != null) return Fail("分支始祖不存在或是配偶: " + Field(b, "_userid"));
-                br = new Branch { ID = Data.Branches.Select(x => x.ID).DefaultIfEmpty(0).Max() + 1, GenealogyOutID = o.Id, UserID = founder.Sid };
+                br = new Branch { ID = GenealogyData.NextId(Data.Branches.Select(x => x.ID)), GenealogyOutID = o.Id, UserID = founder.Sid };
                 Data.Branches.Add(br);
             }
             else if ((br = Data.Branches.FirstOrDefault(x => x.ID.ToString() == Field(b, "_id"))) == null)

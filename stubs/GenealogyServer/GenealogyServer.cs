@@ -67,8 +67,8 @@ namespace GenealogyStandIn
             public string ContentType = "application/json; charset=utf-8";
         }
 
-        static Reply Ok(object data, string message = "成功") => Json(new { Result = 0, Message = message, Data = data });
-        static Reply Fail(string message, int result = 1) => Json(new { Result = result, Message = message, Data = (object)null });
+        static Reply Ok(object data, string message = "成功") => Answer(0, message, data);
+        static Reply Fail(string message, int result = 1) => Answer(result, message, null);
         static Reply Json(object o) => new Reply { Body = JsonConvert.SerializeObject(o) };
         /// <summary>An answer with the Result its callers read (success or failure).</summary>
         static Reply Answer(int result, string message, object data) => Json(new { Result = result, Message = message, Data = data });
