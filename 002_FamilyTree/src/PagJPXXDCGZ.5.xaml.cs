@@ -164,7 +164,7 @@ namespace FamilyTree
                 {
                     loadingForm wc = new loadingForm("9");
                     wc.Show();
-                    string jps = "http://203.0.113.10:8001" + FileName;
+                    string jps = ReadConfig.getFontServer() + FileName;
                     bool n=DownloadFileFromServer(@jps);
                     if (n)
                     {

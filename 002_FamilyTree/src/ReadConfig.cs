@@ -43,6 +43,11 @@ namespace FamilyTree
         {
             return ConfigurationManager.AppSettings["connStr"];
         }
+        //设置字体下载字体文件的服务器地址
+        public static string getFontServer()
+        {
+            return ConfigurationManager.AppSettings["fontServer"];
+        }
         /// <summary>
         /// 得到用户名
         /// </summary>

@@ -154,6 +154,11 @@ namespace GenealogyStandIn
                 return new Reply { Body = json };
             if (path.StartsWith("/uploads/", StringComparison.Ordinal) && _uploads.TryGetValue(path.Substring(9), out var file))
                 return new Reply { Bytes = file, ContentType = ImageType(path) };
+            if (path.StartsWith("/Resource/", StringComparison.OrdinalIgnoreCase))
+            {   // the fonts 设置字体 downloads: whatever the Resource/ folder beside the exe holds
+                var font = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resource", Path.GetFileName(path));
+                if (File.Exists(font)) return new Reply { Bytes = File.ReadAllBytes(font), ContentType = "application/octet-stream" };
+            }
             return NotFound();
         }
 
