@@ -1069,6 +1069,9 @@ namespace AncestryExporter.Bll
             int titleHegiht = Style.TitleStrMargin;
             XFont detailFont = this.FTTree.Config.ViewSetting.DetailViewSetting.SushiPeopleDetailTextFont;
             int displayLeft = (int)(_tree.StartX - x) % (int)this._PageDefine0.ContentArea.Width;
+            if (_tree.Config.ReadingOrientation == ReadingOrientation.Left) {
+                displayLeft = (int)(x) % (int)this._PageDefine0.ContentArea.Width;
+            }
             if (displayLeft > 0 && displayLeft > (int)this._PageDefine0.ContentArea.Width - xoffset) {
                 detailTree.X -= leftOrRight * xoffset;
             }
