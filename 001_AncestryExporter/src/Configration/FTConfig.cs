@@ -759,12 +759,12 @@ namespace AncestryExporter.Configration
             // as zero equals true; the later assignment is the one that sticks.
             DrawPageCode = Convert.ToBoolean(sDrawPageCode);
 
-            // This list differs from the one in the other constructor: it has FullTreeOrientation
-            // and lacks LineChartFullTreeRight, so the two can choose different cut modes for the
-            // same book type.
+            // This list differs from the one in the other constructor: it has FullTreeOrientation,
+            // so the two can choose different cut modes for that book type.
             if (bookType == FTBookType.FullTreeCenter
                 || bookType == FTBookType.FullTreeRight
                 || bookType == FTBookType.LineChartFullTreeLeft
+                || bookType == FTBookType.LineChartFullTreeRight
                 || bookType == FTBookType.FullTreeOrientation)
             {
                 PaperCutMode = PaperCutMode.SiglePage;
@@ -818,6 +818,10 @@ namespace AncestryExporter.Configration
             BookEndDiffrence = 0.1f;
 
             DefaultSetting();
+            if (isBranch == 1)
+            {
+                ViewSetting.DetailViewSetting.BiographyOrder = BiographyOrder.PeroidOne;
+            }
         }
     }
 }
