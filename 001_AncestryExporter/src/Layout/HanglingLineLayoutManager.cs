@@ -116,9 +116,9 @@ namespace AncestryExporter.Layout
                     {
                         var hanglingSubTree = item as HanglingSubTree;
 
-                        // The result is ignored, so a failed pass (returned false) is not retried
-                        // here.
+                        // A failed pass (returned false) is retried until it succeeds.
                         var flag = LayoutFullByRank( hanglingSubTree );
+                        if ( !flag ) flag = layoutFullByRankUntilSuccess( hanglingSubTree );
 
                         offsetY += 10;
                     }
@@ -149,7 +149,7 @@ namespace AncestryExporter.Layout
                     {
                         var hanglingSubTree = item as HanglingSubTree;
 
-                        LayoutByRank( hanglingSubTree );
+                        if ( !LayoutByRank( hanglingSubTree ) ) layoutByRankUntilSuccess( hanglingSubTree );
 
                         offsetY += 10;
                     }
@@ -251,6 +251,19 @@ namespace AncestryExporter.Layout
             {
                 return flag;
             }
+        }
+
+        private bool layoutFullByRankUntilSuccess(HanglingSubTree subTree)
+        {
+            subTree.Root.ClearHeights();
+            subTree.Root.caculateShouldHaveHeight(FTTree.Config);
+            subTree.Height = subTree.Root.TotalHeightIncludeChilds;
+            var flag = LayoutFullByRank(subTree);
+            if (!flag)
+            {
+                return layoutFullByRankUntilSuccess(subTree);
+            }
+            return flag;
         }
 
         /// <summary>
