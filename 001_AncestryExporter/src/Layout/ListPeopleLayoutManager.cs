@@ -201,7 +201,7 @@ namespace AncestryExporter.Layout
                     }
                     else
                     {
-                        current.X = nextX + readingOriInt * treeSpacingWidth + 5;
+                        current.X = nextX - readingOriInt * treeSpacingWidth + 5;
                     }
                 }
                 else
