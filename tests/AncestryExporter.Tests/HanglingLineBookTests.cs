@@ -85,5 +85,21 @@ namespace AncestryExporter.Tests
             Assert.Contains("三世光远长子宗岳淑贞兴邦、兴国", flat);
             Assert.Contains("四世宗岳长子兴邦丽华家豪", flat);
         }
+
+        /// <summary>
+        /// A person whose biography the server gives as null is laid out with the others.
+        /// </summary>
+        [Fact]
+        public void PersonWithoutResumeIsLaidOut()
+        {
+            var config = new FTConfig(0, 1, 0, 0, 0, 1, false, 0, 0, false, "卷一", FTBookType.HangingLineChartMergeLiebiaoDetailLeft);
+            var tree = (HanglingLineTree)FTFactory.BuildTree(config);
+            var detail = TestGenealogy.Detail();
+            detail.Data.Child.Single(c => c.Name == "林武").Resume = null;
+            tree.GenerateData(detail, TestGenealogy.Summary);
+            FTFactory.BuildLayoutManager(config, tree).Layout();
+
+            Assert.Contains(tree.TreeItems.OfType<LieBiaoDetailSubTree>().SelectMany(l => l.Peoples), p => p.Name == "林武");
+        }
     }
 }

@@ -198,9 +198,8 @@ namespace AncestryExporter.Model
 
             if (config.ViewSetting.HanglingLineViewSetting.DrawSpouse)
             {
-                // Spouses are cast to PagodaTreeNode here. A spouse list holding hanglingline
-                // nodes, as Copy creates, would fail this cast.
-                foreach (PagodaTreeNode node in Spouses)
+                // Spouses are handled as plain TreeNode, so pagoda or hanglingline spouses both work.
+                foreach (TreeNode node in Spouses)
                 {
                     currentNodeY += (HEIGHT + PagodaTreeNode.YSPACE);
                     bool shouldAdd = SplitUtil.HasSplitByLineTopSingle(pageHeight, currentNodeY, nameHeight);
@@ -239,9 +238,8 @@ namespace AncestryExporter.Model
 
             List<TreeNodeDescriptor> descriptors = new List<TreeNodeDescriptor>();
 
-            // Resume must be non-null, unlike the notes, which are null-checked. Blank paragraphs
-            // between CRLFs are dropped.
-            var strList = Resume.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            // A null Resume is treated as empty. Blank paragraphs between CRLFs are dropped.
+            var strList = (Resume ?? string.Empty).Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var paraStr in strList)
             {
                 var paraDes = GenerateNodeDescripterByString(paraStr, descriptorWidth, fontHeight, fontSize);
@@ -413,9 +411,8 @@ namespace AncestryExporter.Model
 
             var showName = personName;
 
-            // Names longer than two characters use the smaller shared font. FirstName must be
-            // non-null here, even though the line above allows null.
-            if (FirstName.Length <= 2)
+            // Names longer than two characters use the smaller shared font.
+            if (personName == null || personName.Length <= 2)
             {
                 tf.DrawString(showName, nameFont, brush, pageRect, XStringFormats.TopLeft);
             }
