@@ -447,7 +447,8 @@ namespace AncestryExporter.Model
             // The opening ruler is always marked as having DiaoPai, using the first node's DiaoPai
             // info, and always gets the extra margin.
             treeLeftRuler.HasDiaoPai = true;
-            treeLeftRuler.DiaoPaiInfo = firstNode.DiaoPaiInfo;
+            if (firstNode != null)
+                treeLeftRuler.DiaoPaiInfo = firstNode.DiaoPaiInfo;
             treeLeftRuler.Width += marginOnRank;
             TreeItems.Add(treeLeftRuler);
 
