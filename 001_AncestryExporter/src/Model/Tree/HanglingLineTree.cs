@@ -200,25 +200,26 @@ namespace AncestryExporter.Model.Tree {
 
             //generate center parents
             int beforeRank = Config.ViewSetting.HanglingLineViewSetting.BeforRankCount;
-            // Only BeforRankCount 2 builds the ancestor chain. Any other nonzero value leaves Root
-            // and Center null on the result.
-            if (beforeRank== 2)
+            // The ancestor chain is built BeforRankCount generations up from the center.
+            if (beforeRank > 0)
             {
-                // Assumes the center has two ancestors within the sub-tree, which the center rank
-                // being root rank + 2 supplies.
-                HanglingLineTreeNode Parent = center.Parent.Parent as HanglingLineTreeNode;
-                HanglingLineTreeNode newParent = Parent.Copy();
+                // Assumes the center has BeforRankCount ancestors within the sub-tree, which the
+                // center rank being root rank + BeforRankCount supplies.
+                HanglingLineTreeNode child = centerCopyNode;
+                HanglingLineTreeNode source = center;
+                for (int i = 0; i < beforeRank; i++)
+                {
+                    HanglingLineTreeNode Parent = source.Parent as HanglingLineTreeNode;
+                    HanglingLineTreeNode newParent = Parent.Copy();
 
-                HanglingLineTreeNode ParentPre = center.Parent as HanglingLineTreeNode;
-                HanglingLineTreeNode newParentPre = ParentPre.Copy();
+                    newParent.Childs.Add(child);
+                    child.Parent = newParent;
 
-                newParent.Childs.Add(newParentPre);
-                newParentPre.Parent = newParent;
+                    child = newParent;
+                    source = Parent;
+                }
 
-                newParentPre.Childs.Add(centerCopyNode);
-                centerCopyNode.Parent = newParentPre;
-
-                resultTree.Root = newParent;
+                resultTree.Root = child;
                 resultTree.Center = centerCopyNode;
             }
 
