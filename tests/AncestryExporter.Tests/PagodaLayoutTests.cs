@@ -36,5 +36,20 @@ namespace AncestryExporter.Tests
             XSize size = XGraphics.CreateMeasureContext(new XSize(100, 100), XGraphicsUnit.Point, XPageDirection.Downwards).MeasureString("林德", font);
             Assert.InRange(size.Width, 1.9 * font.Size, 2.1 * font.Size);
         }
+
+        /// <summary>
+        /// A son whose sort text is empty is named by his place among the children.
+        /// </summary>
+        [Fact]
+        public void SonWithoutSortIsNamedByHisPlace()
+        {
+            var config = new FTConfig(FTBookType.PagodaChartAndOushiDetailRight);
+            var tree = (PogodaTree)FTFactory.BuildTree(config);
+            var detail = TestGenealogy.Detail();
+            detail.Data.Child.Single(c => c.Name == "林文").Child.Single(c => c.Name == "林水").Sort = "";
+            tree.GenerateData(detail, TestGenealogy.Summary);
+
+            Assert.Equal("次子", tree.Persons.Single(p => p.Name == "林水").SmallRankName);
+        }
     }
 }

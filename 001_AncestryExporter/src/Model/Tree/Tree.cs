@@ -117,10 +117,10 @@ namespace AncestryExporter.Model.Tree
                     if (item.Type.Equals("0"))
                     {
                         var it = children.IndexOf(item);
-                        // ci falls back to position + 1, but TryParse sets it to 0 if Sort does
-                        // not parse, so the fallback never survives.
+                        // ci falls back to position + 1 when Sort does not parse.
                         var ci = it + 1;
-                        int.TryParse(item.Sort.Trim(), out ci);
+                        int sortValue;
+                        if (int.TryParse(item.Sort.Trim(), out sortValue)) ci = sortValue;
                         item.Rank = node.Rank + 1;
                         if (this.MaxRank < item.Rank)
                             MaxRank = item.Rank;
