@@ -193,7 +193,7 @@ namespace AncestryExporter.Model
         {
             if (Style.biographyOrder == BiographyOrder.Branch)
             {
-                return x.FamilyOrder.CompareTo(y.FamilyOrder);
+                return string.Compare(x.FamilyOrder, y.FamilyOrder);
             }
             else if (Style.biographyOrder == BiographyOrder.Peroid)
             {
@@ -206,12 +206,12 @@ namespace AncestryExporter.Model
                 {
                     return 1;
                 }
-                // When either FamilyOrder is empty it returns 1 whatever the argument order, so
-                // the ordering is not symmetric in that case.
+                // When either FamilyOrder is empty, null and empty values sort before any other
+                // value.
                 if (string.IsNullOrEmpty(x.FamilyOrder) || string.IsNullOrEmpty(y.FamilyOrder))
                 {
                     Debug.WriteLine("FamilyOrder is null " + x.Name + "," + y.Name);
-                    return 1;
+                    return string.Compare(x.FamilyOrder, y.FamilyOrder);
                 }
                 return x.FamilyOrder.CompareTo(y.FamilyOrder);
             }
@@ -225,7 +225,7 @@ namespace AncestryExporter.Model
                 {
                     return 1;
                 }
-                return x.FamilyOrder.CompareTo(y.FamilyOrder);
+                return string.Compare(x.FamilyOrder, y.FamilyOrder);
             }
             else
             {
