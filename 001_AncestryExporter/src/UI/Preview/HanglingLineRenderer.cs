@@ -135,6 +135,9 @@ namespace AncestryExporter.UI.Preview
 
         void RenderForSinglePage(XGraphics gfx)
         {
+            CurrentPageY1 = double.MinValue;
+            CurrentPageY2 = double.MaxValue;
+            _xRuler = new XRuler(PrintingTree.Config.ViewSetting.HanglingLineViewSetting.RankCountInPage);
             RenderHanglingFamilyTree(gfx);
         }
 
