@@ -121,6 +121,8 @@ namespace AncestryExporter.UI.Preview
                 // Explorer.
                 file = pngFile;
             }
+            imageGpRefrence.Dispose();
+            image.Dispose();
 
             // If the width is zero no strip is written, and Explorer is not opened.
             if (!string.IsNullOrEmpty(file))

@@ -210,6 +210,7 @@ namespace AncestryExporter.UI.Preview
                 num++;
                 lastImg = imgName;
             }
+            bitmap.Dispose();
 
 
             // lastImg stays empty only when the loop never ran, which happens when the width is 0
@@ -270,6 +271,7 @@ namespace AncestryExporter.UI.Preview
                 num++;
                 lastImg = imgName;
             }
+            bitmap.Dispose();
 
             if (!string.IsNullOrEmpty(lastImg))
             {
@@ -1424,10 +1426,6 @@ namespace AncestryExporter.UI.Preview
                                 startoffsetY = offsetY + treeNodeHeight + SDistance;
                             }
                             
-                            if (index1 > 1)
-                            {
-                                offsetY = startoffsetY;
-                            }
                         }
                         else { 
                             if (index1 > 1)
@@ -1551,7 +1549,8 @@ namespace AncestryExporter.UI.Preview
 
                     dTempChild = child.Childs[i];
                 }
-                MaxHeightIncludeChilds(child.Childs[item], startY, nodeHeight, YSpace, minRank, maxRank);
+                if (item < Count)
+                    MaxHeightIncludeChilds(child.Childs[item], startY, nodeHeight, YSpace, minRank, maxRank);
             }
 
             return maxHeight;
