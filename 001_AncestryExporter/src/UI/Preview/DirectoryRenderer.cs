@@ -181,7 +181,7 @@ namespace AncestryExporter.UI.Preview
             }
             catch(Exception ex)
             {
-
+                throw;
             }
             finally
             {

@@ -414,6 +414,7 @@ namespace AncestryExporter.UI.Preview
            }
             catch (Exception)
             {
+                throw;
             }
             finally
             {

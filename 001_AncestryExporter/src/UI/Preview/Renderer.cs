@@ -146,7 +146,7 @@ namespace AncestryExporter.UI.Preview
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             finally
             {
