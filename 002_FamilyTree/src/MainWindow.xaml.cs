@@ -60,7 +60,7 @@ namespace FamilyTree
 
             GetHostNewVersion();
 
-            if (this.GenealogyTalble.Rows.Count == 0)
+            if (this.GenealogyDataTable().Rows.Count == 0)
             {
                 System.Windows.MessageBox.Show("温馨提示：您尚未创建家谱，点击【壹 家谱人员录入】创建家谱！");
             }
@@ -1363,6 +1363,11 @@ namespace FamilyTree
             // Username are trimmed first.
             String url = ip + "/api/Genealogy/GenealogyALLQueryRight?p_UserID=" + Uid + "&p_Username=" + Username + "&jpname=" + string.Empty + "&jpcode=" + string.Empty + "&projectid=" + string.Empty + "&jpaddress=" + string.Empty;
             String json = HttpClientHelper.GetResponseAuthority(url);
+            if (json == null)
+            {
+                GenealogyTalble = new System.Data.DataTable();
+                return GenealogyTalble;
+            }
             JObject obj = (JObject)JsonConvert.DeserializeObject(json);
             JArray jsonArray = (JArray)obj["Data"];
             int rowNumber = jsonArray.Count;
@@ -1458,6 +1463,10 @@ namespace FamilyTree
                         string useruid2 = _USER.uid.ToString();
                         url = ip + "/api/ProjectOutput/ProjectGroupOutputListRight?useruid=" + UserUid + "&projectid=" + ProjectId2;
                         string json2 = HttpClientHelper.GetResponseAuthority(url);
+                        if (json2 == null)
+                        {
+                            return;
+                        }
                         JObject obj2 = (JObject)JsonConvert.DeserializeObject(json2);
                         JArray jsonArray2 = (JArray)obj2["Data"];
                         String infoString2 = jsonArray2.ToString();
