@@ -121,7 +121,7 @@ namespace FamilyTree
                 else if (_exporttype == "DieJiShiList")  theType =FTBookType.DieJiShiList ;
                 else if (_exporttype == "SushiPhotoDetailRight") theType = FTBookType.SushiPhotoDetailRight ;
                 else if (_exporttype == "SushiDetailRankAtPeopleRowRight") theType =  FTBookType.SushiDetailRankAtPeopleRowRight ;
-                else if (_exporttype == "SushiDetailRankAtPeopleRowLeft")  theType = FTBookType.SushiDetailRankAtPeopleRowRight ;
+                else if (_exporttype == "SushiDetailRankAtPeopleRowLeft")  theType = FTBookType.PagodaChartAndSushiDetailRankAtPeopleRowLeft ;
                 else if (_exporttype == "SushiDetailWithBranchNameAtRankRight")  theType =FTBookType.SushiDetailWithBranchNameAtRankRight ;
                 else if (_exporttype == "LineChartMergeLiebiaoDetailLeft") theType =  FTBookType.LineChartMergeLiebiaoDetailLeft ;
                 else if (_exporttype == "LineChartMergeLBDetail2Left")  theType = FTBookType.LineChartMergeLBDetail2Left ;
