@@ -451,8 +451,9 @@ namespace FamilyTree
         public void Down(string url, string dtnow)
         {
             WebRequest request = WebRequest.Create(url);
-            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-            Stream stream = response.GetResponseStream();
+            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+            using (Stream stream = response.GetResponseStream())
+            {
             string headDir = Path.GetFullPath("./Head/");
             string headPath = Path.GetFullPath(Path.Combine(headDir, dtnow));
             // The full path must still lie inside ./Head/. The file name is built from the
@@ -469,6 +470,7 @@ namespace FamilyTree
             MemoryStream ms = new MemoryStream();
             image.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
             image.Dispose();
+            }
         }
 
         private void imgRela1_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -274,7 +274,14 @@ namespace FamilyTree
                 MessageBoxResult isOK = MessageBox.Show("温馨提示：导入人员头像照片需耗费一些时间，是否确定要下载导入？", "提示", MessageBoxButton.OKCancel, MessageBoxImage.Exclamation);
                 if (isOK == MessageBoxResult.OK)
                 {
-                    GetjiapuuserHeadimg(Genealogyid);
+                    try
+                    {
+                        GetjiapuuserHeadimg(Genealogyid);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show("温馨提示：头像下载失败，请重试！" + ex.Message);
+                    }
                 }
                 wc.Close();
             }
@@ -306,9 +313,11 @@ namespace FamilyTree
         {
          
             WebRequest webreq = WebRequest.Create(url);
-            HttpWebResponse webres = (HttpWebResponse)webreq.GetResponse();
+            using (HttpWebResponse webres = (HttpWebResponse)webreq.GetResponse())
+            {
          
-            Stream stream = webres.GetResponseStream();
+            using (Stream stream = webres.GetResponseStream())
+            {
             System.Drawing.Image image = System.Drawing.Image.FromStream(stream);
             image.Save("./Head/" + ToHeadFileName(dtnow), System.Drawing.Imaging.ImageFormat.Jpeg);
 
@@ -316,6 +325,8 @@ namespace FamilyTree
             image.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
           
             image.Dispose();
+            }
+            }
 
         }
 
