@@ -178,10 +178,15 @@ namespace FamilyTree
                 config.PdfStartPage = start;
 
                 // GetFont returns null after showing a warning when the size is not an integer,
-                // and the export still goes on with that null font.
+                // and the export then stops.
                 config.ViewSetting.DirectoryViewSetting.PeopleFont = GetFont(txtPeopleFont.Text.Trim(), txtPeopleFont1.Text.Trim(), txtPeopleFont2.Text.Trim().Equals("正常") ? XFontStyle.Regular : XFontStyle.Bold);
                 config.ViewSetting.DirectoryViewSetting.RankFont = GetFont(txtRankFont.Text.Trim(), txtRankFont1.Text.Trim(), txtRankFont2.Text.Trim().Equals("正常") ? XFontStyle.Regular : XFontStyle.Bold);
                 config.ViewSetting.DirectoryViewSetting.DiaopaiTextFont = GetFont(txtDiaopaiTextFont.Text.Trim(), txtDiaopaiTextFont1.Text.Trim(), txtDiaopaiTextFont2.Text.Trim().Equals("正常") ? XFontStyle.Regular : XFontStyle.Bold);
+                if (config.ViewSetting.DirectoryViewSetting.PeopleFont == null || config.ViewSetting.DirectoryViewSetting.RankFont == null || config.ViewSetting.DirectoryViewSetting.DiaopaiTextFont == null)
+                {
+                    _exportingForm.Hide();
+                    return;
+                }
 
                 // Each layout value falls back to the same default as its XAML text when it does
                 // not parse.
