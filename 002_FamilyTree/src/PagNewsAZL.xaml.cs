@@ -169,6 +169,7 @@ namespace FamilyTree
             // address are set.
             if (e.RemovedItems.Count > 0)
             {
+                _pageindex = 1;
                 initData();
             }
         }
