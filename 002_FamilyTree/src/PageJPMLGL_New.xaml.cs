@@ -124,8 +124,8 @@ namespace FamilyTree
         {
             if (jpml != null)
             {
-                txtJpmc.Text = jpml.mlmc;
-                txtMlmc.Text = jpml.mllb;
+                txtMlmc.Text = jpml.mlmc;
+                cbxMllx.Text = jpml.mllb;
             }
         }
 
