@@ -136,6 +136,7 @@ namespace FamilyTree
             for (int i = 0; i < gridMain.Items.Count; i++)
             {
                 DataGridRow gridRow = (DataGridRow)gridMain.ItemContainerGenerator.ContainerFromIndex(i);
+                if (gridRow == null) continue;
                 FrameworkElement element = gridMain.Columns[0].GetCellContent(gridRow);
                 GetVisualChild(element, Ck.IsChecked == true);
             }
@@ -172,7 +173,7 @@ namespace FamilyTree
         }
         private void btnSendSMS_Click(object sender, RoutedEventArgs e)
         {
-            // Any exception in this handler ends it with no message. This includes a note2 value
+            // Any exception in this handler ends it with a message. This includes a note2 value
             // that Convert.ToInt32 cannot parse.
             try
             {
@@ -181,6 +182,7 @@ namespace FamilyTree
                 for (int i = 0; i < gridMain.Items.Count; i++)
                 {
                     DataGridRow gridRow = (DataGridRow)gridMain.ItemContainerGenerator.ContainerFromIndex(i);
+                    if (gridRow == null) continue;
 
                     FrameworkElement element = gridMain.Columns[0].GetCellContent(gridRow);
                     // GetCellContent returns the cell's presenter. Its first visual child is the
@@ -254,12 +256,19 @@ namespace FamilyTree
                 }
                 #endregion
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("发送异常！原因：" + ex.Message, "提示", MessageBoxButton.OK, MessageBoxImage.Information);
+            }
         }
 
         private void btnSuccessSMS_Click(object sender, RoutedEventArgs e)
         {
+            if (cbxGen.SelectedValue == null)
+            {
+                MessageBox.Show("请选择家谱！", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
+                return;
+            }
             txtPopTitle.Text = "已发送列表";
             popList.IsOpen = true;
             // The main grid stays disabled while the popup is open. Only btnClosePop_Click
@@ -283,6 +292,11 @@ namespace FamilyTree
         }
         private void btnFailSMS_Click(object sender, RoutedEventArgs e)
         {
+            if (cbxGen.SelectedValue == null)
+            {
+                MessageBox.Show("请选择家谱！", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
+                return;
+            }
             txtPopTitle.Text = "未发送列表";
             popList.IsOpen = true;
             mainGrid.IsEnabled = false;

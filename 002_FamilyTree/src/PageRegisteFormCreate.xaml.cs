@@ -167,6 +167,7 @@ namespace FamilyTree
             for (int i = 0; i < gridMain.Items.Count; i++)
             {
                 DataGridRow r = (DataGridRow)gridMain.ItemContainerGenerator.ContainerFromIndex(i);
+                if (r == null) continue;
                 FrameworkElement cell;
                 // 读取当前行的第一列单元格
                 cell = gridMain.Columns[0].GetCellContent(r);
@@ -240,6 +241,7 @@ namespace FamilyTree
             for (int i = 0; i < gridMain.Items.Count; i++)
             {
                 DataGridRow r = (DataGridRow)gridMain.ItemContainerGenerator.ContainerFromIndex(i);
+                if (r == null) continue;
                 FrameworkElement element;
                 // 读取当前行的第一列单元格
                 element = gridMain.Columns[0].GetCellContent(r);
