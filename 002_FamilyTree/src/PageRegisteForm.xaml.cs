@@ -143,6 +143,7 @@ namespace FamilyTree
             }
             catch (Exception)
             {
+                gridSub.DataContext = null;
             }
         }
 
@@ -154,6 +155,7 @@ namespace FamilyTree
         private void gridMain_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             DataGrid dg = sender as DataGrid;
+            if (dg == null || dg.CurrentItem == null) return;
 
             JObject detailObj = (JObject)JsonConvert.DeserializeObject(dg.CurrentItem.ToString());
             string datailId = detailObj["Id"]+"";
@@ -197,6 +199,8 @@ namespace FamilyTree
 
         private void GetHuZhuInfo()
         {
+            _HuZhuGeneration = 0;
+            _SurName = "";
             string HttpUrl = _connStr + "/api/Personnel/GetPerson?sid=" + _HuZhuSID;
             string result = HttpClientHelper.GetResponse(HttpUrl);
             JObject resultObj = (JObject)JsonConvert.DeserializeObject(result);
@@ -449,9 +453,8 @@ namespace FamilyTree
                         }
 
                         string subid = DoAddPerson(person, datagrid[i].Id);
-                        // If DoAddPerson fails it returns "", and that empty value is still
-                        // recorded. Any later row that links to this code then stops at the father
-                        // check.
+                        // If DoAddPerson fails it returns "", and the import stops here.
+                        if (string.IsNullOrEmpty(subid)) return;
                         relationIdSet.Add(relation, subid);
                     }
                 }
