@@ -221,7 +221,7 @@ namespace FamilyTree
             string httpUrl = _connStr + "/api/RegistForm/GetMainPersonList?groupId=" + projectId + "&key=&pageindex=1&pagesize=2000";
             string response = HttpClientHelper.GetResponse(httpUrl);
             var status = (JObject)JsonConvert.DeserializeObject(response);
-            // Here "0" means no data, and the list keeps whatever it held before.
+            // Here "0" means no data, and the list is cleared.
             if (status["Result"] + "" != "0")
             {
                 _ExistList = JsonConvert.DeserializeObject<List<jp_registform>>(status["Data"] + "");
@@ -229,6 +229,7 @@ namespace FamilyTree
             }
             else
             {
+                _ExistList = null;
                 this.gridExist.ItemsSource = null;
             }
 
