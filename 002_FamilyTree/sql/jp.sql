@@ -1,5 +1,5 @@
 -- The server's database jp, as the export page's 下载人员头像 reads and updates it
--- (PagJPXXDCGZ.5.xaml.cs GetjiapuuserHeadimg, UpdateSign): only those tables and columns.
+-- (PagJPXXDCGZ.FontsAndPortraits.xaml.cs GetjiapuuserHeadimg, UpdateSign): only those tables and columns.
 -- Load it with: mysql -uroot < sql/jp.sql
 CREATE DATABASE IF NOT EXISTS jp DEFAULT CHARACTER SET utf8mb4;
 USE jp;

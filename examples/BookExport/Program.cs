@@ -65,7 +65,7 @@ namespace BookExport
             }
             else if (bookType == FTBookType.DieJiShiList)
             {
-                // The client's 一辈清 export (PagJPXXDCGZ.3 ExportSID_DieJiShi).
+                // The client's 一辈清 export (PagJPXXDCGZ.Export ExportSID_DieJiShi).
                 AncestryDetailResult people = await service.GetGroupGenerationPersons(int.Parse(id), "", generations, "", "0");
                 AncestrySummaryResult summary = await service.GetGenealogyOutAncestrySummary(id);
                 config = NewConfig(bookType, a4, summary.Data.ds[0]);
@@ -74,7 +74,7 @@ namespace BookExport
             }
             else
             {
-                // The client's branch export (PagJPXXDCGZ.3 ExportSID).
+                // The client's branch export (PagJPXXDCGZ.Export ExportSID).
                 AncestryDetailResult ancestry = await service.GetAncestryDetail(id, 0);
                 if (ancestry == null) throw new ArgumentException("no genealogy or person " + id);
                 AncestrySummaryResult summary = await service.GetAncestrySummary(ancestry.Data.GenealogyID);
@@ -86,7 +86,7 @@ namespace BookExport
         }
 
         /// <summary>
-        /// The settings as PagJPXXDCGZ.2 SetConfig makes them from the client's default style:
+        /// The settings as PagJPXXDCGZ.Config SetConfig makes them from the client's default style:
         /// no spouses in the chart, page numbers, the watermark, page codes, the whole book from
         /// page 1, sorted by generation, sons only.
         /// </summary>
