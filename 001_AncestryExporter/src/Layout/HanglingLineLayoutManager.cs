@@ -118,7 +118,7 @@ namespace AncestryExporter.Layout
 
                         // A failed pass (returned false) is retried until it succeeds.
                         var flag = LayoutFullByRank( hanglingSubTree );
-                        if ( !flag ) flag = layoutFullByRankUntilSuccess( hanglingSubTree );
+                        if ( !flag ) flag = layoutByRankUntilSuccess( hanglingSubTree, LayoutFullByRank );
 
                         offsetY += 10;
                     }
@@ -149,7 +149,7 @@ namespace AncestryExporter.Layout
                     {
                         var hanglingSubTree = item as HanglingSubTree;
 
-                        if ( !LayoutByRank( hanglingSubTree ) ) layoutByRankUntilSuccess( hanglingSubTree );
+                        if ( !LayoutByRank( hanglingSubTree ) ) layoutByRankUntilSuccess( hanglingSubTree, LayoutByRank );
 
                         offsetY += 10;
                     }
@@ -232,38 +232,25 @@ namespace AncestryExporter.Layout
         }
 
         /// <summary>
-        /// Recomputes heights and retries LayoutByRank until it succeeds. It relies on LayoutByRank
-        /// enlarging a node's dHeight on each failure; if heights never change, the recursion does
-        /// not end.
+        /// Recomputes heights and retries the layout pass (LayoutByRank or LayoutFullByRank) until
+        /// it succeeds. It relies on the pass enlarging a node's dHeight on each failure; if
+        /// heights never change, the recursion does not end.
         /// </summary>
-        private bool layoutByRankUntilSuccess(HanglingSubTree subTree)
+        private bool layoutByRankUntilSuccess(HanglingSubTree subTree, Func<HanglingSubTree, bool> layoutPass)
         {
             var flag = false;
             subTree.Root.ClearHeights();
             subTree.Root.caculateShouldHaveHeight(FTTree.Config);
             subTree.Height = subTree.Root.TotalHeightIncludeChilds;
-            flag = LayoutByRank(subTree);
+            flag = layoutPass(subTree);
             if (!flag)
             {
-                return layoutByRankUntilSuccess(subTree);
+                return layoutByRankUntilSuccess(subTree, layoutPass);
             }
             else
             {
                 return flag;
             }
-        }
-
-        private bool layoutFullByRankUntilSuccess(HanglingSubTree subTree)
-        {
-            subTree.Root.ClearHeights();
-            subTree.Root.caculateShouldHaveHeight(FTTree.Config);
-            subTree.Height = subTree.Root.TotalHeightIncludeChilds;
-            var flag = LayoutFullByRank(subTree);
-            if (!flag)
-            {
-                return layoutFullByRankUntilSuccess(subTree);
-            }
-            return flag;
         }
 
         /// <summary>
