@@ -179,10 +179,6 @@ namespace AncestryExporter.UI.Preview
 
                 RenderA3Frame(gfx);
             }
-            catch(Exception ex)
-            {
-                throw;
-            }
             finally
             {
                 if (System.IO.File.Exists(tempDocName))

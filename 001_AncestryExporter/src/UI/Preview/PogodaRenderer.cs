@@ -412,10 +412,6 @@ namespace AncestryExporter.UI.Preview
                 RenderA3Frame(gfx);
                 
            }
-            catch (Exception)
-            {
-                throw;
-            }
             finally
             {
                 if (File.Exists(tempLeftDoc))
