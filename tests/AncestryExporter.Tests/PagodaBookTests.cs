@@ -98,7 +98,7 @@ namespace AncestryExporter.Tests
             Assert.All(columns, c => Assert.Equal((int)(c.X / pageWidth), (int)((c.X + c.Width) / pageWidth)));
         }
 
-        static IEnumerable<PagodaTreeNode> Nodes(PagodaTreeNode node)
+        internal static IEnumerable<PagodaTreeNode> Nodes(PagodaTreeNode node)
         {
             return new[] { node }.Concat(node.Childs.Cast<PagodaTreeNode>().SelectMany(Nodes));
         }

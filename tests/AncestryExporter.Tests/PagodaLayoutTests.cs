@@ -51,5 +51,24 @@ namespace AncestryExporter.Tests
 
             Assert.Equal("次子", tree.Persons.Single(p => p.Name == "林水").SmallRankName);
         }
+
+        /// <summary>
+        /// The top gap of the detail pages is taken once off the columns of every generation, and
+        /// a gap that leaves less than one glyph still gives columns of one character.
+        /// </summary>
+        [Theory]
+        [InlineData(20)]
+        [InlineData(100)] // the columns are 106 high, a glyph 21
+        public void DetailColumnsOfEveryGenerationAreEquallyTall(float topSpace)
+        {
+            var config = new FTConfig(FTBookType.PagodaChartAndOushiDetailRight);
+            config.ViewSetting.DetailViewSetting.topSpaceForDetailDescriptor = topSpace;
+            var tree = (PogodaTree)FTFactory.BuildTree(config);
+            tree.GenerateData(TestGenealogy.Detail(), TestGenealogy.Summary);
+            Assert.True(System.Threading.Tasks.Task.Run(() => FTFactory.BuildLayoutManager(config, tree).Layout()).Wait(60000));
+
+            var columns = tree.SubDetailTrees.SelectMany(t => PagodaBookTests.Nodes(t.Root)).SelectMany(n => n.NodeDescriptors).ToList();
+            Assert.Single(columns.Select(c => c.Height).Distinct());
+        }
     }
 }

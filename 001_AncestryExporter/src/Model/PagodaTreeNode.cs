@@ -1031,7 +1031,8 @@ namespace AncestryExporter.Model
             foreach (PagodaTreeNode child in Childs)
             {
                 // This marker is set before recursion and tested after it, so the height rule
-                // below runs for every child visited.
+                // below runs for every child visited. The child's own note is put back after it.
+                string note1 = child.Note1;
                 child.Note1 = "扫描过";
 
                 if (child.Childs.Count > 1)
@@ -1068,6 +1069,7 @@ namespace AncestryExporter.Model
                                     
                     child.DetailHeight = child.NodeY + ggg;
                 }
+                child.Note1 = note1;
                 // Tracks the previous sibling so the next one can stack below it.
                 t1 = child;
                 rankNumber = child.Rank;
@@ -1132,7 +1134,8 @@ namespace AncestryExporter.Model
             List<string> allPeople = TextUtil.MutilStringToSplitedTexts(allmuti);
             
             // The descriptor column height excludes the top gap that LayoutDescriptors adds to
-            // each descriptor's Y.
+            // each descriptor's Y. Children get the full height, as each takes the gap off itself.
+            float fullRankHeight = rankHeight;
             rankHeight = rankHeight - config.ViewSetting.DetailViewSetting.topSpaceForDetailDescriptor;
 
             foreach (string s1 in allPeople)
@@ -1216,7 +1219,7 @@ namespace AncestryExporter.Model
             
             foreach (PagodaTreeNode child in Childs)
             {
-                child.GenerateNodeDescriptions(fontHeight, rankHeight, config);
+                child.GenerateNodeDescriptions(fontHeight, fullRankHeight, config);
             }
             
 
@@ -1252,9 +1255,8 @@ namespace AncestryExporter.Model
                 List<TreeNodeDescriptor> result = new List<TreeNodeDescriptor>();
                 
                 // Characters per column is the rank height divided by one glyph height, e.g. 170 /
-                // 17 = 10; if rankHeight is below fontHeight this is 0, the loop step is 0 and the
-                // loop never ends.
-                int total = (int)(rankHeight / fontHeight);
+                // 17 = 10; a rank lower than one glyph still holds one character per column.
+                int total = Math.Max(1, (int)(rankHeight / fontHeight));
                 // Cuts the string into columns of at most total characters; the last column keeps
                 // the remainder, so a 23-character text at 10 per column gives 10, 10 and 3.
                 for (int i = 0; i < str.Length; i += total)
