@@ -40,6 +40,7 @@ namespace AncestryExporter.Tests
         [Fact]
         public void PdfShowsTheTablesAndEveryResume()
         {
+            File.Delete("filename.pdf");
             XiaoShiLineTree tree = Book("JP10001");
             string[] pages = Books.PageTexts(tree, out _).Select(Pdf.Flat).ToArray();
 
@@ -57,6 +58,8 @@ namespace AncestryExporter.Tests
             Assert.Contains("家豪之子盛文盛文，现居泉州，主持续修本谱。", pages[3]);
             // Sons only: a daughter who does not carry the line is left out.
             Assert.DoesNotContain("适同邑苏氏", string.Join("", pages));
+            // Measuring the glyphs writes no file into the working folder.
+            Assert.False(File.Exists("filename.pdf"));
         }
 
         [Fact]

@@ -114,8 +114,7 @@ namespace AncestryExporter.Model.Tree {
         /// column. For example, a 12-point-wide glyph gives 27 per line.
         /// </summary>
         private void CalcContentWordCount() {
-            string filename = "filename.pdf";
-            PdfDocument document = new PdfDocument(filename);
+            PdfDocument document = new PdfDocument();
             document.Info.Creator = "Preview Sample";
             PdfPage page = document.AddPage();
             page.Size = PdfSharp.PageSize.A4;
