@@ -140,6 +140,8 @@ namespace AncestryExporter.Layout
                         int offset = LayoutHanglingTitle(item as HanglingTreeTitle);
                         offsetY += offset;
                     }
+
+                    offsetY += item.Height + 5;
                 }
                 else
                 {
@@ -204,9 +206,8 @@ namespace AncestryExporter.Layout
                         offsetY += offset;
                     }
 
-                    // Only in the by-tree branch is each item's own height plus a 5-unit gap added
-                    // to offsetY; the full-tree branch advances by the split offsets and 10 per
-                    // subtree only.
+                    // In both branches each item's own height plus a 5-unit gap is added to
+                    // offsetY, on top of the split offsets and 10 per subtree.
                     offsetY += item.Height + 5;
                     tempHeight = item.Height;
                 }
