@@ -493,6 +493,8 @@ namespace FamilyTree
                     break;
             }
 
+            // A person added with no relative (RelaType "5") has no record to add relatives to.
+            if (objSelect == null) return;
             // A spouse record cannot gain relatives from these buttons. Only non-spouse records
             // switch the form into add mode.
             if (objSelect["RelaType"].ToString().Trim().Equals("1"))

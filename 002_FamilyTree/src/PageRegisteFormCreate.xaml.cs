@@ -117,8 +117,9 @@ namespace FamilyTree
             {
                 ds = (JArray)status["Data"];
                 // The surname comes from the first row of the current page and is later written
-                // into every record CreateHuZhu sends.
-                this._SurName =   ds[0]["surname"] + ""; //户主的姓
+                // into every record CreateHuZhu sends. A page past the last row keeps the one
+                // read before.
+                if (ds.Count > 0) this._SurName =   ds[0]["surname"] + ""; //户主的姓
             }
             this.gridMain.DataContext = ds;
 
